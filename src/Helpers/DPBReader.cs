@@ -38,7 +38,7 @@ namespace Jalrovik.Driver.DeviceSettingsApp.Helpers
         {
             // Column 0 holds the model name and must match exactly, including case. Column 2 holds
             // the table entry name. Rows with fewer than three columns are skipped.
-            var row = ModelMap._ModelDpbGpdMap.FirstOrDefault(x => { return x != null && x.Length > 2 && x[0] == modelName; });
+            var row = ModelMap.ModelDpbGpdMap.FirstOrDefault(x => { return x != null && x.Length > 2 && x[0] == modelName; });
             return row != null ? row[2] : null;
         }
         public void GetDpbData(string modelName)

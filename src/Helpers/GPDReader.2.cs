@@ -31,7 +31,7 @@ namespace Jalrovik.Driver.DeviceSettingsApp.Helpers
             // Only entries with at least three elements count, though only the first two are read.
             // The model match is exact and case-sensitive, the first match wins, and null is
             // returned if none match.
-            string[] result = ModelMap._ModelDpbGpdMap.FirstOrDefault(
+            string[] result = ModelMap.ModelDpbGpdMap.FirstOrDefault(
                 x => x != null && x.Length > 2 && x[0] == modelName);
 
             if (result != null)

@@ -1,5 +1,3 @@
-using Jalrovik.Driver.DeviceSettingsApp.Common;
-using Jalrovik.Driver.DriverCore;
 using SnmpSharpNet;
 using System;
 using System.Collections.Generic;

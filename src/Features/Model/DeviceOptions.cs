@@ -1,6 +1,5 @@
 using System.Collections.Generic;
 using System.ComponentModel;
-using Jalrovik.MFPCommon.PerformanceLog;
 using Jalrovik.Driver.DeviceSettingsApp.Data;
 using System.Windows.Media;
 

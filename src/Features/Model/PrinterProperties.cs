@@ -1,4 +1,3 @@
-using Jalrovik.JalrovikStaticLog;
 using System;
 using System.ComponentModel;
 

@@ -4,10 +4,8 @@ using System.Windows.Controls;
 using System.Windows.Input;
 using System.Windows.Threading;
 using Jalrovik.Driver.DeviceSettingsApp.Features.Model;
-using Jalrovik.Driver.DeviceSettingsApp.Features.View.SoftwareTab;
 using Jalrovik.Driver.DeviceSettingsApp.Features.ViewModel.DeviceDiscoveryTab;
 using Jalrovik.Driver.DeviceSettingsApp.Helpers;
-using Jalrovik.Driver.DriverCore.Common.Driver.DAL;
 using Xceed.Wpf.Toolkit;
 
 namespace Jalrovik.Driver.DeviceSettingsApp.Features.View.DeviceDiscoveryTab

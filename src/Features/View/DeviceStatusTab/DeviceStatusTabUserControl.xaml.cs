@@ -4,11 +4,8 @@ using System.Windows.Input;
 using Jalrovik.Driver.DeviceSettingsApp.Features.Model;
 using Jalrovik.Driver.DeviceSettingsApp.Features.ViewModel.DeviceStatusTab;
 using Jalrovik.Driver.DeviceSettingsApp.Helpers;
-using Jalrovik.Driver.DriverCore;
-using Jalrovik.Driver.UPDLibrary.Manager;
 using Xceed.Wpf.Toolkit;
 using Microsoft.Win32;
-using op = DriverInterfaceLibrary.Operations;
 
 
 namespace Jalrovik.Driver.DeviceSettingsApp.Features.View.DeviceStatusTab

@@ -1,4 +1,3 @@
-using Jalrovik.Driver.DeviceSettingsApp.Features.Control;
 using Jalrovik.Driver.DeviceSettingsApp.Features.ViewModel.LockSettingsTab;
 using Jalrovik.Driver.DeviceSettingsApp.Helpers;
 using System.Windows.Controls;

@@ -2,7 +2,6 @@ using Jalrovik.Driver.DeviceSettingsApp.Helpers;
 using System.Printing;
 using System.Security.Principal;
 using Microsoft.Win32;
-using Jalrovik.Driver.DeviceSettingsApp.Models;
 
 namespace Jalrovik.Driver.DeviceSettingsApp.Features.ViewModel.GeneralTab
 {

@@ -1,0 +1,78 @@
+using System.Globalization;
+using System.Management;
+using System.Windows;
+using Jalrovik.Driver.DeviceSettingsApp.Helpers;
+using Microsoft.Win32;
+
+namespace Jalrovik.Driver.DeviceSettingsApp
+{
+    /// <summary>
+    /// The application. The driver starts it with the print queue's name as the first argument.
+    /// </summary>
+    public partial class App : Application
+    {
+        /// <summary>
+        /// Fills GlobalSettings for the queue named on the command line, then opens the main window.
+        /// </summary>
+        private void Application_Startup(object sender, StartupEventArgs e)
+        {
+            if (e.Args.Length < 1)
+            {
+                Shutdown(1);
+                return;
+            }
+            GlobalSettings.PrinterName = e.Args[0];
+            GlobalSettings.CurrentUICultureParentName = CultureInfo.CurrentUICulture.Parent.Name;
+
+            string driverName = GetDriverName();
+            GlobalSettings.IsUPD = driverName.Contains("Universal Printing");
+            GlobalSettings.OutputType = driverName.Contains("PCL6") ? "PCL6" : "XPS";
+            if (!GlobalSettings.IsUPD)
+            {
+                GlobalSettings.PrinterModelName = driverName;
+            }
+            GlobalSettings.DriverVersion = GetDriverVersion(driverName);
+            DPBReader.Instance.GetDpbData(driverName);
+
+            MainWindow = new DeviceSettingsWindow();
+            MainWindow.Show();
+        }
+
+        /// <summary>
+        /// The queue's driver name, from WMI.
+        /// </summary>
+        private static string GetDriverName()
+        {
+            string driverName = "";
+            var query = new SelectQuery
+            {
+                QueryString = "SELECT * FROM Win32_Printer WHERE Name = '"
+                              + GlobalSettings.PrinterName.Replace(@"\", @"\\").Replace("'", @"\'") + "'"
+            };
+            using (var searcher = new ManagementObjectSearcher(query))
+            {
+                foreach (ManagementObject printer in searcher.Get())
+                {
+                    driverName = printer.Properties["DriverName"].Value as string ?? "";
+                }
+            }
+            return driverName;
+        }
+
+        /// <summary>
+        /// The version the spooler keeps for a v4 driver, as "a.b.c.d".
+        /// </summary>
+        private static string GetDriverVersion(string driverName)
+        {
+            object version = Registry.GetValue(
+                @"HKEY_LOCAL_MACHINE\SYSTEM\CurrentControlSet\Control\Print\Environments\Windows x64\Drivers\Version-4\" + driverName,
+                "DriverVersion", null);
+            if (version is long packed)
+            {
+                return string.Format("{0}.{1}.{2}.{3}", (packed >> 48) & 0xFFFF, (packed >> 32) & 0xFFFF,
+                    (packed >> 16) & 0xFFFF, packed & 0xFFFF);
+            }
+            return version?.ToString() ?? "";
+        }
+    }
+}
