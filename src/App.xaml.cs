@@ -1,6 +1,8 @@
+using System;
 using System.Globalization;
 using System.Management;
 using System.Windows;
+using Jalrovik.Driver.DeviceSettingsApp.Features.ViewModel;
 using Jalrovik.Driver.DeviceSettingsApp.Helpers;
 using Microsoft.Win32;
 
@@ -33,6 +35,19 @@ namespace Jalrovik.Driver.DeviceSettingsApp
             }
             GlobalSettings.DriverVersion = GetDriverVersion(driverName);
             DPBReader.Instance.GetDpbData(driverName);
+
+            GlobalSettings.PortName = KactConnect.GetPrinterPort();
+            PrinterPropertiesViewModel.LoadPrinterProperties(PrinterPropertiesViewModel.LoadType.All);
+            string modelName = KactConnect.GetUpdModelName();
+            GlobalSettings.IsUPDConfigured = GlobalSettings.IsUPD && !string.IsNullOrWhiteSpace(modelName);
+            if (GlobalSettings.IsUPDConfigured)
+            {
+                string updModelName = modelName + " v4 KX (" + GlobalSettings.OutputType + ")";
+                DPBReader.Instance.GetDpbData(GlobalSettings.IsOEM ? updModelName : "Jalrovik " + updModelName);
+            }
+            GlobalSettings.IsKNMOn = Convert.ToBoolean(Utility.LoadSpecificValue(nameof(GlobalSettings.IsKNMOn)));
+            GlobalSettings.IsKNMServerPort = Convert.ToBoolean(Utility.LoadSpecificValue(nameof(GlobalSettings.IsKNMServerPort)));
+            GlobalSettings.KNMServerPortName = Convert.ToString(Utility.LoadSpecificValue(nameof(GlobalSettings.KNMServerPortName)));
 
             MainWindow = new DeviceSettingsWindow();
             MainWindow.Show();

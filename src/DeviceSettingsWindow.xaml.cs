@@ -1,4 +1,5 @@
 using System.Windows;
+using Jalrovik.Driver.DeviceSettingsApp.Features.ViewModel;
 
 namespace Jalrovik.Driver.DeviceSettingsApp
 {
@@ -13,6 +14,17 @@ namespace Jalrovik.Driver.DeviceSettingsApp
             FlowDirection = (parent == "ar" || parent == "he") ? FlowDirection.RightToLeft : FlowDirection.LeftToRight;
             InitializeComponent();
             Title = Properties.Resources.DeviceSettings + " - " + GlobalSettings.PrinterName;
+        }
+
+        private void AboutButton_Click(object sender, RoutedEventArgs e)
+        {
+            new AboutWindow().ShowDialog();
+        }
+
+        private void OKButton_Click(object sender, RoutedEventArgs e)
+        {
+            PrinterPropertiesViewModel.SavePrinterProperties(PrinterPropertiesViewModel.SaveType.All, null);
+            Close();
         }
 
         private void CloseButton_Click(object sender, RoutedEventArgs e)

@@ -110,11 +110,29 @@ namespace Jalrovik.Driver.DeviceSettingsApp.Properties {
         }
 
         /// <summary>
+        ///   Looks up a localized string similar to Cancel.
+        /// </summary>
+        public static string Cancel {
+            get {
+                return ResourceManager.GetString("Cancel", resourceCulture);
+            }
+        }
+
+        /// <summary>
         ///   Looks up a localized string similar to Close.
         /// </summary>
         public static string Close {
             get {
                 return ResourceManager.GetString("Close", resourceCulture);
+            }
+        }
+
+        /// <summary>
+        ///   Looks up a localized string similar to _Confirm password:.
+        /// </summary>
+        public static string ConfirmPassword {
+            get {
+                return ResourceManager.GetString("ConfirmPassword", resourceCulture);
             }
         }
 
@@ -254,6 +272,105 @@ namespace Jalrovik.Driver.DeviceSettingsApp.Properties {
         }
 
         /// <summary>
+        ///   Looks up a localized string similar to Legal Notices.
+        /// </summary>
+        public static string LegalNotices {
+            get {
+                return ResourceManager.GetString("LegalNotices", resourceCulture);
+            }
+        }
+
+        /// <summary>
+        ///   Looks up a localized string similar to Copyright (C) 2022 Jalrovik Document Solutions Inc. All righ....
+        /// </summary>
+        public static string LegalNoticesText {
+            get {
+                return ResourceManager.GetString("LegalNoticesText", resourceCulture);
+            }
+        }
+
+        /// <summary>
+        ///   Looks up a localized string similar to Lock black and white printing.
+        /// </summary>
+        public static string LockBWMode {
+            get {
+                return ResourceManager.GetString("LockBWMode", resourceCulture);
+            }
+        }
+
+        /// <summary>
+        ///   Looks up a localized string similar to Lock duplex printing.
+        /// </summary>
+        public static string LockDuplex {
+            get {
+                return ResourceManager.GetString("LockDuplex", resourceCulture);
+            }
+        }
+
+        /// <summary>
+        ///   Looks up a localized string similar to Lock EcoPrint.
+        /// </summary>
+        public static string LockEcoPrint {
+            get {
+                return ResourceManager.GetString("LockEcoPrint", resourceCulture);
+            }
+        }
+
+        /// <summary>
+        ///   Looks up a localized string similar to Lock the Job tab.
+        /// </summary>
+        public static string LockJobTab {
+            get {
+                return ResourceManager.GetString("LockJobTab", resourceCulture);
+            }
+        }
+
+        /// <summary>
+        ///   Looks up a localized string similar to Lock pages per sheet.
+        /// </summary>
+        public static string LockMultiplePagesPerSheet {
+            get {
+                return ResourceManager.GetString("LockMultiplePagesPerSheet", resourceCulture);
+            }
+        }
+
+        /// <summary>
+        ///   Looks up a localized string similar to Password....
+        /// </summary>
+        public static string LockPasswordButton {
+            get {
+                return ResourceManager.GetString("LockPasswordButton", resourceCulture);
+            }
+        }
+
+        /// <summary>
+        ///   Looks up a localized string similar to Lock Password.
+        /// </summary>
+        public static string LockPasswordTitle {
+            get {
+                return ResourceManager.GetString("LockPasswordTitle", resourceCulture);
+            }
+        }
+
+        /// <summary>
+        ///   Looks up a localized string similar to Lock Settings.
+        /// </summary>
+        public static string LockSettings {
+            get {
+                return ResourceManager.GetString("LockSettings", resourceCulture);
+            }
+        }
+
+        /// <summary>
+        ///   Looks up a localized string similar to Lock watermark.
+        /// </summary>
+        public static string LockWatermark {
+            get {
+                return ResourceManager.GetString("LockWatermark", resourceCulture);
+            }
+        }
+
+        /// <summary>
         ///   Looks up a localized string similar to Mailbox.
         /// </summary>
         public static string Mailbox {
@@ -313,6 +430,15 @@ namespace Jalrovik.Driver.DeviceSettingsApp.Properties {
         public static string MultipurposeFeeder5 {
             get {
                 return ResourceManager.GetString("MultipurposeFeeder5", resourceCulture);
+            }
+        }
+
+        /// <summary>
+        ///   Looks up a localized string similar to OK.
+        /// </summary>
+        public static string OK {
+            get {
+                return ResourceManager.GetString("OK", resourceCulture);
             }
         }
 
@@ -380,11 +506,29 @@ namespace Jalrovik.Driver.DeviceSettingsApp.Properties {
         }
 
         /// <summary>
+        ///   Looks up a localized string similar to _Password:.
+        /// </summary>
+        public static string Password {
+            get {
+                return ResourceManager.GetString("Password", resourceCulture);
+            }
+        }
+
+        /// <summary>
         ///   Looks up a localized string similar to The password is incorrect..
         /// </summary>
         public static string PasswordIncorrectMsg {
             get {
                 return ResourceManager.GetString("PasswordIncorrectMsg", resourceCulture);
+            }
+        }
+
+        /// <summary>
+        ///   Looks up a localized string similar to The passwords do not match, or the password is blank. Type t....
+        /// </summary>
+        public static string PasswordMismatchMsg {
+            get {
+                return ResourceManager.GetString("PasswordMismatchMsg", resourceCulture);
             }
         }
 

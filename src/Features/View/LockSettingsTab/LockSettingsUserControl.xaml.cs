@@ -17,7 +17,22 @@ namespace Jalrovik.Driver.DeviceSettingsApp.Features.View.LockSettingsTab
             if (GlobalSettings.IsUPD && !GlobalSettings.IsUPDConfigured)
                 return;
             InitializeComponent();
-            DataContext = new LockViewModel();
+            var viewModel = new LockViewModel();
+            DataContext = viewModel;
+            LockBWModeCheckbox.Visibility = GlobalSettings.IsColor ? System.Windows.Visibility.Visible : System.Windows.Visibility.Collapsed;
+            LockJobTabCheckbox.Visibility = viewModel.IsJobAvailable() ? System.Windows.Visibility.Visible : System.Windows.Visibility.Collapsed;
+        }
+
+        /// <summary>
+        /// Sets the lock password, or removes it when one is set.
+        /// </summary>
+        private void LockPasswordButton_Click(object sender, System.Windows.RoutedEventArgs e)
+        {
+            var viewModel = (LockViewModel)DataContext;
+            if (viewModel.LockPassword)
+                viewModel.ShowUnlockPasswordDialog(null);
+            else
+                viewModel.ShowLockPasswordDialog();
         }
 
         private void Window_KeyDown(object sender, System.Windows.Input.KeyEventArgs e)
