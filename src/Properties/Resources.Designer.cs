@@ -74,6 +74,24 @@ namespace Jalrovik.Driver.DeviceSettingsApp.Properties {
         }
 
         /// <summary>
+        ///   Looks up a localized string similar to Apply the settings to these printers too:.
+        /// </summary>
+        public static string ApplyToOtherPrinters {
+            get {
+                return ResourceManager.GetString("ApplyToOtherPrinters", resourceCulture);
+            }
+        }
+
+        /// <summary>
+        ///   Looks up a localized string similar to _Authentication.
+        /// </summary>
+        public static string Authentication {
+            get {
+                return ResourceManager.GetString("Authentication", resourceCulture);
+            }
+        }
+
+        /// <summary>
         ///   Looks up a localized string similar to Auto Configuration.
         /// </summary>
         public static string AutoConfig {
@@ -164,6 +182,15 @@ namespace Jalrovik.Driver.DeviceSettingsApp.Properties {
         }
 
         /// <summary>
+        ///   Looks up a localized string similar to _E-mail address:.
+        /// </summary>
+        public static string EmailAddressLabel {
+            get {
+                return ResourceManager.GetString("EmailAddressLabel", resourceCulture);
+            }
+        }
+
+        /// <summary>
         ///   Looks up a localized string similar to Envelope feeder.
         /// </summary>
         public static string EnvelopeFeeder {
@@ -178,6 +205,15 @@ namespace Jalrovik.Driver.DeviceSettingsApp.Properties {
         public static string FoldingUnit {
             get {
                 return ResourceManager.GetString("FoldingUnit", resourceCulture);
+            }
+        }
+
+        /// <summary>
+        ///   Looks up a localized string similar to General.
+        /// </summary>
+        public static string General {
+            get {
+                return ResourceManager.GetString("General", resourceCulture);
             }
         }
 
@@ -434,6 +470,24 @@ namespace Jalrovik.Driver.DeviceSettingsApp.Properties {
         }
 
         /// <summary>
+        ///   Looks up a localized string similar to _Notify when the print job is completed.
+        /// </summary>
+        public static string NotifyPrintCompleted {
+            get {
+                return ResourceManager.GetString("NotifyPrintCompleted", resourceCulture);
+            }
+        }
+
+        /// <summary>
+        ///   Looks up a localized string similar to Notify when the print job is _suspended.
+        /// </summary>
+        public static string NotifyPrintSuspended {
+            get {
+                return ResourceManager.GetString("NotifyPrintSuspended", resourceCulture);
+            }
+        }
+
+        /// <summary>
         ///   Looks up a localized string similar to OK.
         /// </summary>
         public static string OK {
@@ -551,6 +605,15 @@ namespace Jalrovik.Driver.DeviceSettingsApp.Properties {
         }
 
         /// <summary>
+        ///   Looks up a localized string similar to Pri_vacy.
+        /// </summary>
+        public static string Privacy {
+            get {
+                return ResourceManager.GetString("Privacy", resourceCulture);
+            }
+        }
+
+        /// <summary>
         ///   Looks up a localized string similar to Punch Unit Settings.
         /// </summary>
         public static string PunchUnitSettings {
@@ -569,11 +632,56 @@ namespace Jalrovik.Driver.DeviceSettingsApp.Properties {
         }
 
         /// <summary>
+        ///   Looks up a localized string similar to _Read community name:.
+        /// </summary>
+        public static string ReadCommunityName {
+            get {
+                return ResourceManager.GetString("ReadCommunityName", resourceCulture);
+            }
+        }
+
+        /// <summary>
         ///   Looks up a localized string similar to Right job separator.
         /// </summary>
         public static string RightJobSeparator {
             get {
                 return ResourceManager.GetString("RightJobSeparator", resourceCulture);
+            }
+        }
+
+        /// <summary>
+        ///   Looks up a localized string similar to SNMP Settings.
+        /// </summary>
+        public static string SNMPSettings {
+            get {
+                return ResourceManager.GetString("SNMPSettings", resourceCulture);
+            }
+        }
+
+        /// <summary>
+        ///   Looks up a localized string similar to _SNMP Settings....
+        /// </summary>
+        public static string SNMPSettingsButton {
+            get {
+                return ResourceManager.GetString("SNMPSettingsButton", resourceCulture);
+            }
+        }
+
+        /// <summary>
+        ///   Looks up a localized string similar to SNMP v1/v2.
+        /// </summary>
+        public static string SNMPv1v2 {
+            get {
+                return ResourceManager.GetString("SNMPv1v2", resourceCulture);
+            }
+        }
+
+        /// <summary>
+        ///   Looks up a localized string similar to SNMP v3.
+        /// </summary>
+        public static string SNMPv3 {
+            get {
+                return ResourceManager.GetString("SNMPv3", resourceCulture);
             }
         }
 
@@ -655,6 +763,24 @@ namespace Jalrovik.Driver.DeviceSettingsApp.Properties {
         public static string UnlockPassword {
             get {
                 return ResourceManager.GetString("UnlockPassword", resourceCulture);
+            }
+        }
+
+        /// <summary>
+        ///   Looks up a localized string similar to _User name:.
+        /// </summary>
+        public static string UserName {
+            get {
+                return ResourceManager.GetString("UserName", resourceCulture);
+            }
+        }
+
+        /// <summary>
+        ///   Looks up a localized string similar to _Write community name:.
+        /// </summary>
+        public static string WriteCommunityName {
+            get {
+                return ResourceManager.GetString("WriteCommunityName", resourceCulture);
             }
         }
 
