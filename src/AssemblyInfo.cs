@@ -17,6 +17,7 @@ using System.Runtime.InteropServices;
 // 参照不可能になります。COM からこのアセンブリ内の型にアクセスする必要がある場合は、
 // その型の ComVisible 属性を true に設定してください。
 [assembly: ComVisible(false)]
+[assembly: InternalsVisibleTo("tallelor.Tests")]
 
 // このプロジェクトが COM に公開される場合、次の GUID が typelib の ID になります
 [assembly: Guid("7e998308-e9be-448f-9037-bbf180f6f7e5")]
