@@ -1,5 +1,7 @@
+using System;
 using System.Windows;
 using Jalrovik.Driver.DeviceSettingsApp.Features.ViewModel;
+using Jalrovik.Driver.DeviceSettingsApp.Helpers;
 
 namespace Jalrovik.Driver.DeviceSettingsApp
 {
@@ -24,6 +26,11 @@ namespace Jalrovik.Driver.DeviceSettingsApp
         private void OKButton_Click(object sender, RoutedEventArgs e)
         {
             PrinterPropertiesViewModel.SavePrinterProperties(PrinterPropertiesViewModel.SaveType.All, null);
+            // A printer chosen on the Device Discovery tab becomes the queue's port.
+            if (GlobalSettings.IsUPD && GlobalSettings.PortName != KactConnect.GetPrinterPort())
+            {
+                KactConnect.SetPrinterPort(GlobalSettings.PortName, Convert.ToString(PrinterPropertiesViewModel.GetPropertyValue("Snmpv1v2ReadCommunityName")));
+            }
             Close();
         }
 

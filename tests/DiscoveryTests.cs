@@ -1,4 +1,8 @@
+using System.Collections.Generic;
+using System.Linq;
 using Jalrovik.Driver.DeviceSettingsApp.Discovery;
+using Jalrovik.Driver.DeviceSettingsApp.Discovery.Snmp;
+using Jalrovik.Driver.DeviceSettingsApp.Features.ViewModel.DeviceDiscoveryTab;
 using Xunit;
 
 namespace Jalrovik.Driver.DeviceSettingsApp.Tests
@@ -34,6 +38,79 @@ namespace Jalrovik.Driver.DeviceSettingsApp.Tests
         public void IsIPv6OnlyForLiteralV6Addresses(string address, bool isIPv6)
         {
             Assert.Equal(isIPv6, DiscoveryUtility.IsIPv6(address));
+        }
+
+        private const string DeviceId = "MFG:Jalrovik;CMD:PCLXL,PostScript;MDL:TASKalfa 250ci;CLS:PRINTER;";
+
+        private static DeviceDiscoveryViewModel NewViewModel()
+        {
+            GlobalSettings.IsUPD = true;
+            GlobalSettings.IsOEM = false;
+            GlobalSettings.OutputType = "XPS";
+            GlobalSettings.PortName = "192.0.2.1";
+            QueueStore.Use(("Office", new[] { ("ModelName", "String", "") }));
+            return new DeviceDiscoveryViewModel();
+        }
+
+        private static Dictionary<string, string> Answer(string address, string model, string colorants, string serial)
+        {
+            return new Dictionary<string, string>
+            {
+                { OID.OID_IPAddress.Identifier, address },
+                { OID.OID_ModelName.Identifier, model },
+                { OID.OID_PrinterInfo.Identifier, DeviceId },
+                { OID.OID_HostName.Identifier, "printer-one" },
+                { OID.OID_Colorants.Identifier, colorants },
+                { OID.OID_SerialNumber.Identifier, serial },
+                { OID.OID_Location.Identifier, null }
+            };
+        }
+
+        [Fact]
+        public void SupportedModelsAreThisMakersModelsOfModelMap()
+        {
+            DeviceDiscoveryViewModel viewModel = NewViewModel();
+
+            Assert.True(viewModel.IsSupportedModel("TASKalfa 250ci", DeviceId));
+            Assert.False(viewModel.IsSupportedModel("TASKalfa 250ci", "MFG:Other;MDL:TASKalfa 250ci;"));
+            Assert.False(viewModel.IsSupportedModel("TASKalfa 9999ci", DeviceId));
+        }
+
+        [Fact]
+        public void AnAnswerBecomesARowWithMissingValuesBlank()
+        {
+            DeviceDiscoveryViewModel viewModel = NewViewModel();
+
+            var row = viewModel.ToDiscoveredPrinter(Answer("192.0.2.20", "TASKalfa 250ci", "4", OID.OID_NotSupported.Identifier));
+
+            Assert.Equal("192.0.2.20", row.IPAddress);
+            Assert.Equal("printer-one", row.HostName);
+            Assert.Equal("TASKalfa 250ci", row.DeviceName);
+            Assert.Equal("Color", row.Color);
+            Assert.Equal("", row.SerialNo);
+            Assert.Equal("", row.Location);
+            Assert.Null(viewModel.ToDiscoveredPrinter(Answer("192.0.2.21", OID.OID_NotSupported.Identifier, "4", "")));
+        }
+
+        [Fact]
+        public void SortingByAColumnTurnsRoundOnTheSecondClick()
+        {
+            DeviceDiscoveryViewModel viewModel = NewViewModel();
+            viewModel.DiscoveredPrinterList = new[]
+            {
+                viewModel.ToDiscoveredPrinter(Answer("192.0.2.30", "TASKalfa 250ci", "1", "B")),
+                viewModel.ToDiscoveredPrinter(Answer("192.0.2.10", "FS-2020D", "1", "A")),
+                viewModel.ToDiscoveredPrinter(Answer("192.0.2.20", "TASKalfa 300ci", "4", "C"))
+            }.ToList();
+
+            viewModel.SortByPort();
+            Assert.Equal(new[] { "192.0.2.10", "192.0.2.20", "192.0.2.30" }, viewModel.DiscoveredPrinterList.Select(x => x.IPAddress));
+
+            viewModel.SortByPort();
+            Assert.Equal(new[] { "192.0.2.30", "192.0.2.20", "192.0.2.10" }, viewModel.DiscoveredPrinterList.Select(x => x.IPAddress));
+
+            viewModel.SortByDevice();
+            Assert.Equal(new[] { "FS-2020D", "TASKalfa 250ci", "TASKalfa 300ci" }, viewModel.DiscoveredPrinterList.Select(x => x.DeviceName));
         }
     }
 }

@@ -137,6 +137,15 @@ namespace Jalrovik.Driver.DeviceSettingsApp.Properties {
         }
 
         /// <summary>
+        ///   Looks up a localized string similar to _Check.
+        /// </summary>
+        public static string CheckConnection {
+            get {
+                return ResourceManager.GetString("CheckConnection", resourceCulture);
+            }
+        }
+
+        /// <summary>
         ///   Looks up a localized string similar to Close.
         /// </summary>
         public static string Close {
@@ -146,11 +155,65 @@ namespace Jalrovik.Driver.DeviceSettingsApp.Properties {
         }
 
         /// <summary>
+        ///   Looks up a localized string similar to Color.
+        /// </summary>
+        public static string Color {
+            get {
+                return ResourceManager.GetString("Color", resourceCulture);
+            }
+        }
+
+        /// <summary>
+        ///   Looks up a localized string similar to Color mode.
+        /// </summary>
+        public static string ColumnColor {
+            get {
+                return ResourceManager.GetString("ColumnColor", resourceCulture);
+            }
+        }
+
+        /// <summary>
+        ///   Looks up a localized string similar to Device.
+        /// </summary>
+        public static string ColumnDevice {
+            get {
+                return ResourceManager.GetString("ColumnDevice", resourceCulture);
+            }
+        }
+
+        /// <summary>
+        ///   Looks up a localized string similar to Address.
+        /// </summary>
+        public static string ColumnPort {
+            get {
+                return ResourceManager.GetString("ColumnPort", resourceCulture);
+            }
+        }
+
+        /// <summary>
         ///   Looks up a localized string similar to _Confirm password:.
         /// </summary>
         public static string ConfirmPassword {
             get {
                 return ResourceManager.GetString("ConfirmPassword", resourceCulture);
+            }
+        }
+
+        /// <summary>
+        ///   Looks up a localized string similar to Contact:.
+        /// </summary>
+        public static string Contact {
+            get {
+                return ResourceManager.GetString("Contact", resourceCulture);
+            }
+        }
+
+        /// <summary>
+        ///   Looks up a localized string similar to Device Discovery.
+        /// </summary>
+        public static string DeviceDiscovery {
+            get {
+                return ResourceManager.GetString("DeviceDiscovery", resourceCulture);
             }
         }
 
@@ -191,6 +254,15 @@ namespace Jalrovik.Driver.DeviceSettingsApp.Properties {
         }
 
         /// <summary>
+        ///   Looks up a localized string similar to _Enter a printer's address or host name:.
+        /// </summary>
+        public static string EnterPrinter {
+            get {
+                return ResourceManager.GetString("EnterPrinter", resourceCulture);
+            }
+        }
+
+        /// <summary>
         ///   Looks up a localized string similar to Envelope feeder.
         /// </summary>
         public static string EnvelopeFeeder {
@@ -223,6 +295,15 @@ namespace Jalrovik.Driver.DeviceSettingsApp.Properties {
         public static string HardDisk {
             get {
                 return ResourceManager.GetString("HardDisk", resourceCulture);
+            }
+        }
+
+        /// <summary>
+        ///   Looks up a localized string similar to Host name:.
+        /// </summary>
+        public static string HostName {
+            get {
+                return ResourceManager.GetString("HostName", resourceCulture);
             }
         }
 
@@ -322,6 +403,15 @@ namespace Jalrovik.Driver.DeviceSettingsApp.Properties {
         public static string LegalNoticesText {
             get {
                 return ResourceManager.GetString("LegalNoticesText", resourceCulture);
+            }
+        }
+
+        /// <summary>
+        ///   Looks up a localized string similar to Location:.
+        /// </summary>
+        public static string Location {
+            get {
+                return ResourceManager.GetString("Location", resourceCulture);
             }
         }
 
@@ -430,6 +520,15 @@ namespace Jalrovik.Driver.DeviceSettingsApp.Properties {
         public static string MailboxMainUnit {
             get {
                 return ResourceManager.GetString("MailboxMainUnit", resourceCulture);
+            }
+        }
+
+        /// <summary>
+        ///   Looks up a localized string similar to Monochrome.
+        /// </summary>
+        public static string Monochrome {
+            get {
+                return ResourceManager.GetString("Monochrome", resourceCulture);
             }
         }
 
@@ -587,6 +686,15 @@ namespace Jalrovik.Driver.DeviceSettingsApp.Properties {
         }
 
         /// <summary>
+        ///   Looks up a localized string similar to No supported printer was found at this address. Check the ad....
+        /// </summary>
+        public static string PrinterNotFoundMsg {
+            get {
+                return ResourceManager.GetString("PrinterNotFoundMsg", resourceCulture);
+            }
+        }
+
+        /// <summary>
         ///   Looks up a localized string similar to SD card.
         /// </summary>
         public static string PrinterSDCard {
@@ -641,6 +749,33 @@ namespace Jalrovik.Driver.DeviceSettingsApp.Properties {
         }
 
         /// <summary>
+        ///   Looks up a localized string similar to _Printer this queue is set up for:.
+        /// </summary>
+        public static string RecentPrinter {
+            get {
+                return ResourceManager.GetString("RecentPrinter", resourceCulture);
+            }
+        }
+
+        /// <summary>
+        ///   Looks up a localized string similar to _Refresh.
+        /// </summary>
+        public static string Refresh {
+            get {
+                return ResourceManager.GetString("Refresh", resourceCulture);
+            }
+        }
+
+        /// <summary>
+        ///   Looks up a localized string similar to Refresh _information.
+        /// </summary>
+        public static string RefreshInfo {
+            get {
+                return ResourceManager.GetString("RefreshInfo", resourceCulture);
+            }
+        }
+
+        /// <summary>
         ///   Looks up a localized string similar to Right job separator.
         /// </summary>
         public static string RightJobSeparator {
@@ -682,6 +817,24 @@ namespace Jalrovik.Driver.DeviceSettingsApp.Properties {
         public static string SNMPv3 {
             get {
                 return ResourceManager.GetString("SNMPv3", resourceCulture);
+            }
+        }
+
+        /// <summary>
+        ///   Looks up a localized string similar to _Search the network for printers.
+        /// </summary>
+        public static string SearchPrinters {
+            get {
+                return ResourceManager.GetString("SearchPrinters", resourceCulture);
+            }
+        }
+
+        /// <summary>
+        ///   Looks up a localized string similar to Serial number:.
+        /// </summary>
+        public static string SerialNumber {
+            get {
+                return ResourceManager.GetString("SerialNumber", resourceCulture);
             }
         }
 
@@ -754,6 +907,15 @@ namespace Jalrovik.Driver.DeviceSettingsApp.Properties {
         public static string SideFeeder567 {
             get {
                 return ResourceManager.GetString("SideFeeder567", resourceCulture);
+            }
+        }
+
+        /// <summary>
+        ///   Looks up a localized string similar to Status:.
+        /// </summary>
+        public static string Status {
+            get {
+                return ResourceManager.GetString("Status", resourceCulture);
             }
         }
 
