@@ -218,7 +218,16 @@ namespace Jalrovik.Driver.DeviceSettingsApp.Properties {
         }
 
         /// <summary>
-        ///   Looks up a localized string similar to This option cannot be installed together with the options se....
+        ///   Looks up a localized string similar to _Device options:.
+        /// </summary>
+        public static string DeviceOptions {
+            get {
+                return ResourceManager.GetString("DeviceOptions", resourceCulture);
+            }
+        }
+
+        /// <summary>
+        ///   Looks up a localized string similar to The device option settings are applied when you click OK in ....
         /// </summary>
         public static string DeviceOptionsMsg {
             get {
@@ -232,6 +241,15 @@ namespace Jalrovik.Driver.DeviceSettingsApp.Properties {
         public static string DeviceSettings {
             get {
                 return ResourceManager.GetString("DeviceSettings", resourceCulture);
+            }
+        }
+
+        /// <summary>
+        ///   Looks up a localized string similar to Device Status.
+        /// </summary>
+        public static string DeviceStatus {
+            get {
+                return ResourceManager.GetString("DeviceStatus", resourceCulture);
             }
         }
 
@@ -295,6 +313,15 @@ namespace Jalrovik.Driver.DeviceSettingsApp.Properties {
         public static string HardDisk {
             get {
                 return ResourceManager.GetString("HardDisk", resourceCulture);
+            }
+        }
+
+        /// <summary>
+        ///   Looks up a localized string similar to _Hard disk size (GB):.
+        /// </summary>
+        public static string HardDiskSize {
+            get {
+                return ResourceManager.GetString("HardDiskSize", resourceCulture);
             }
         }
 
@@ -736,6 +763,15 @@ namespace Jalrovik.Driver.DeviceSettingsApp.Properties {
         public static string RAMDisk {
             get {
                 return ResourceManager.GetString("RAMDisk", resourceCulture);
+            }
+        }
+
+        /// <summary>
+        ///   Looks up a localized string similar to _RAM disk size (MB):.
+        /// </summary>
+        public static string RAMDiskSize {
+            get {
+                return ResourceManager.GetString("RAMDiskSize", resourceCulture);
             }
         }
 

@@ -428,6 +428,7 @@ namespace Jalrovik.Driver.DeviceSettingsApp.Features.ViewModel.DeviceStatusTab
                 {
                     gpdOutputType = strModelName + " v4 KX (" + GlobalSettings.OutputType + ")";
                 }
+                strModelName = gpdOutputType;
             }
             var gpdData = new GpdReader(strModelName).GetGpdData();
             bool isNoOptionsInstalled = false;
