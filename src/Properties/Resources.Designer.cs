@@ -101,7 +101,7 @@ namespace Jalrovik.Driver.DeviceSettingsApp.Properties {
         }
 
         /// <summary>
-        ///   Looks up a localized string similar to Auto configuration finished. The device options were read fr....
+        ///   Looks up a localized string similar to The printer at the queue's port is not the printer the queue....
         /// </summary>
         public static string AutoConfigMsg1 {
             get {
@@ -110,7 +110,7 @@ namespace Jalrovik.Driver.DeviceSettingsApp.Properties {
         }
 
         /// <summary>
-        ///   Looks up a localized string similar to Auto configuration failed. Check that the printer is on and ....
+        ///   Looks up a localized string similar to The printer did not answer. Check that it is on and that the....
         /// </summary>
         public static string AutoConfigMsg3 {
             get {

@@ -179,34 +179,18 @@ namespace Jalrovik.Driver.DeviceSettingsApp.Features.ViewModel.DeviceDiscoveryTa
         /// <summary>
         /// Asks the queue's current port again and refreshes the information shown.
         /// </summary>
-        public async void BeginIpDiscovery(string address, bool showMessage)
+        public void BeginIpDiscovery(string address, bool showMessage)
         {
-            DiscoveredPrinters printer = await AskPrinter(address);
-            if (printer != null)
-            {
-                UpdateInfoDisplay(printer, false);
-            }
-            else if (showMessage)
-            {
-                MessageBox.Show(Resources.PrinterNotFoundMsg, Resources.DeviceDiscovery);
-            }
+            ShowPrinterAt(address, showMessage, false);
         }
 
         /// <summary>
         /// Asks the printer at the address the user typed; a supported printer is shown and becomes
         /// the queue's printer.
         /// </summary>
-        public async void CheckConnection(string address, bool showMessage)
+        public void CheckConnection(string address, bool showMessage)
         {
-            DiscoveredPrinters printer = await AskPrinter(address);
-            if (printer != null)
-            {
-                UpdateInfoDisplay(printer, true);
-            }
-            else if (showMessage)
-            {
-                MessageBox.Show(Resources.PrinterNotFoundMsg, Resources.DeviceDiscovery);
-            }
+            ShowPrinterAt(address, showMessage, true);
         }
 
         /// <summary>
@@ -362,6 +346,23 @@ namespace Jalrovik.Driver.DeviceSettingsApp.Features.ViewModel.DeviceDiscoveryTa
             });
             IsBusyChecking = false;
             return printer;
+        }
+
+        /// <summary>
+        /// Asks the printer at the address and shows it when it is supported; otherwise says so
+        /// where showMessage asks for it.
+        /// </summary>
+        private async void ShowPrinterAt(string address, bool showMessage, bool setUp)
+        {
+            DiscoveredPrinters printer = await AskPrinter(address);
+            if (printer != null)
+            {
+                UpdateInfoDisplay(printer, setUp);
+            }
+            else if (showMessage)
+            {
+                MessageBox.Show(Resources.PrinterNotFoundMsg, Resources.DeviceDiscovery);
+            }
         }
 
         /// <summary>
