@@ -64,8 +64,8 @@ namespace Jalrovik.Driver.DeviceSettingsApp.Tests
             var data = new GpdReader("Jalrovik TASKalfa 250ci v4 KX (XPS)").GetGpdData();
 
             Assert.NotNull(data);
-            var sideFeeder = data.PrinterProperties.Single(p => p.Property == "SideFeeder5");
-            Assert.Equal(new[] { "Cassette34.True,LargeCapacityFeeder34.True" }, sideFeeder.Constraints);
+            var mailbox = data.PrinterProperties.Single(p => p.Property == "Mailbox");
+            Assert.Equal(new[] { "4000SheetFinisher.False" }, mailbox.Constraints);
             Assert.Single(data.PrinterProperties.Single(p => p.Property == "PrinterSDCard").Options);
             Assert.NotEmpty(data.DeviceConstraintCombinations);
         }
