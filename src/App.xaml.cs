@@ -33,6 +33,13 @@ namespace Jalrovik.Driver.DeviceSettingsApp
             {
                 GlobalSettings.PrinterModelName = driverName;
             }
+            else
+            {
+                // DPBReader leaves IsOEM alone for the universal driver: the queue's maker, as the
+                // spooler keeps it, tells an OEM queue ("CALSANIA/TA") from a Jalrovik one.
+                GlobalSettings.IsOEM = Registry.GetValue(@"HKEY_LOCAL_MACHINE\SOFTWARE\Microsoft\Windows NT\CurrentVersion\Print\Printers\"
+                    + GlobalSettings.PrinterName + @"\PnPData", "Manufacturer", null) as string == "CALSANIA/TA";
+            }
             GlobalSettings.DriverVersion = GetDriverVersion(driverName);
             DPBReader.Instance.GetDpbData(driverName);
 

@@ -97,6 +97,25 @@ namespace Jalrovik.Driver.DeviceSettingsApp.Tests
         }
 
         [Fact]
+        public void NetworkEditsCancelledInTheDialogAreNotSaved()
+        {
+            GlobalSettings.IsUPD = false;
+            QueueStore.Use(("Office", SnmpProperties("v3", "admin", "sha1", "aes")));
+            var viewModel = new NetworkViewModel();
+
+            viewModel.Snmpv1v2ReadCommunityName = "typed";
+            viewModel.Snmpv3UserName = "guest";
+            viewModel.SnmpSetting = NetworkViewModel.SNMPSettingsEnum.v1v2;
+            viewModel.InitializeSNMP(true);
+            NetworkViewModel.SavePrinterProperties(NetworkViewModel.SaveType.All, null);
+
+            Assert.Equal("private", QueueStore.Read("Office", "Snmpv1v2ReadCommunityName"));
+            Assert.Equal("admin", QueueStore.Read("Office", "Snmpv3UserName"));
+            Assert.Equal("v3", QueueStore.Read("Office", "SnmpSetting"));
+            Assert.Equal("private", viewModel.Snmpv1v2ReadCommunityName);
+        }
+
+        [Fact]
         public void NetworkSavesV1V2ToThisAndTheSelectedPrinters()
         {
             GlobalSettings.IsUPD = false;

@@ -34,11 +34,16 @@ namespace Jalrovik.Driver.DeviceSettingsApp.Features.View.GeneralTab
                 DataContext = this.DataContext,
             };            
             // ShowDialog returns null or false on cancel; settings are saved only on an explicit
-            // true.
+            // true. Otherwise the bag takes the queue's values again, so that the main window's OK
+            // does not save the cancelled edits.
             if (snmp.ShowDialog() == true)
             {
                 networkViewModel.SaveSNMPSettings();
             }   
+            else
+            {
+                networkViewModel.InitializeSNMP(true);
+            }
         }
 
         private void Window_KeyDown(object sender, KeyEventArgs e)
