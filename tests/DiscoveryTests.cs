@@ -1,8 +1,14 @@
+using System;
 using System.Collections.Generic;
 using System.Linq;
+using System.Net;
+using System.Net.Sockets;
+using System.Threading.Tasks;
 using Jalrovik.Driver.DeviceSettingsApp.Discovery;
 using Jalrovik.Driver.DeviceSettingsApp.Discovery.Snmp;
 using Jalrovik.Driver.DeviceSettingsApp.Features.ViewModel.DeviceDiscoveryTab;
+using Jalrovik.Driver.DeviceSettingsApp.Helpers;
+using SnmpSharpNet;
 using Xunit;
 
 namespace Jalrovik.Driver.DeviceSettingsApp.Tests
@@ -111,6 +117,72 @@ namespace Jalrovik.Driver.DeviceSettingsApp.Tests
 
             viewModel.SortByDevice();
             Assert.Equal(new[] { "FS-2020D", "TASKalfa 250ci", "TASKalfa 300ci" }, viewModel.DiscoveredPrinterList.Select(x => x.DeviceName));
+        }
+
+        /// <summary>
+        /// An agent on this machine's SNMP port (161, so the tests run as root, as CI does) that
+        /// answers the next request with what reply makes of it.
+        /// </summary>
+        private static UdpClient Agent(Func<byte[], byte[]> reply)
+        {
+            var agent = new UdpClient(new IPEndPoint(IPAddress.Loopback, 161));
+            Task.Run(async () =>
+            {
+                UdpReceiveResult request = await agent.ReceiveAsync();
+                byte[] answer = reply(request.Buffer);
+                await agent.SendAsync(answer, answer.Length, request.RemoteEndPoint);
+            });
+            return agent;
+        }
+
+        /// <summary>
+        /// The v2c request sent back as the response, its varbinds still without values.
+        /// </summary>
+        private static byte[] Response(byte[] request)
+        {
+            var packet = new SnmpV2Packet();
+            packet.decode(request, request.Length);
+            packet.Pdu.Type = PduType.Response;
+            return packet.encode();
+        }
+
+        [Fact]
+        public void CheckingAnAddressReportsTheAnswerOfItsAgentOnly()
+        {
+            var answers = new List<Dictionary<string, string>>();
+
+            using (Agent(Response))
+            {
+                SnmpManager.Instance.GetRequest_v2("127.0.0.1", "public", Utility.OidList, answers.Add);
+            }
+            Assert.Equal("127.0.0.1", answers.Single()[OID.OID_IPAddress.Identifier]);
+            Assert.Equal(Utility.OidList.Count + 1, answers.Single().Count);
+
+            // A reply that does not decode is no answer: the request's own varbinds are not one.
+            using (Agent(request => Response(request).Take(20).ToArray()))
+            {
+                SnmpManager.Instance.GetRequest_v2("127.0.0.1", "public", Utility.OidList, answers.Add);
+            }
+            Assert.Single(answers);
+        }
+
+        [Fact]
+        public void AV3RequestThatCannotBeBuiltEndsQuietly()
+        {
+            var answers = new List<Dictionary<string, string>>();
+            var report = new SnmpV3Packet();
+            report.SetEngineId(new byte[] { 0x80, 0x00, 0x1f, 0x88, 0x04, 0x74, 0x61 });
+            report.SetEngineTime(1, 100);
+            report.ScopedPdu.Type = PduType.Report;
+
+            // MD5 with a blank password: the key cannot be made, neither the first time nor when
+            // the request is tried again.
+            using (Agent(request => report.encode()))
+            {
+                Assert.Null(Record.Exception(() => SnmpManager.Instance.GetRequestV3_v2("127.0.0.1", "printer", "",
+                    AuthenticationDigests.MD5, PrivacyProtocols.None, Utility.OidList, answers.Add)));
+            }
+            Assert.Empty(answers);
         }
     }
 }

@@ -1,4 +1,5 @@
 using System;
+using System.Linq;
 using System.Net;
 using System.Net.Sockets;
 using System.Text.RegularExpressions;
@@ -32,7 +33,7 @@ namespace Jalrovik.Driver.DeviceSettingsApp.Discovery
         /// Convert an IP address to IPv4
         /// </summary>
         /// <param name="ipAddress">IP address</param>
-        /// <returns>The first address resolved for the IP address, or an empty string.</returns>
+        /// <returns>The first IPv4 address resolved for the IP address, or an empty string.</returns>
         public static string ConverttoIPv4Address(string ipAddress)
         {
             if (String.IsNullOrEmpty(ipAddress))
@@ -48,9 +49,9 @@ namespace Jalrovik.Driver.DeviceSettingsApp.Discovery
 
             try
             {
-                // Does a reverse lookup and returns the first address found, which need not be
-                // IPv4; lookup failures and empty lists give an empty string.
-                return Dns.GetHostEntry(parsedIP).AddressList[0].ToString();
+                // Does a reverse lookup and returns the first IPv4 address found; lookup failures
+                // and lists without one give an empty string.
+                return Dns.GetHostEntry(parsedIP).AddressList.First(x => x.AddressFamily == AddressFamily.InterNetwork).ToString();
             }
             catch (Exception)
             {

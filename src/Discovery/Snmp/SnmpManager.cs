@@ -58,6 +58,7 @@ namespace Jalrovik.Driver.DeviceSettingsApp.Discovery.Snmp
             // An empty OID list sends nothing and never invokes the callback.
             if (oidList.Count < 1)
             {
+                target.Close();
                 return;
             }
             foreach (OID oid in oidList)
@@ -141,7 +142,7 @@ namespace Jalrovik.Driver.DeviceSettingsApp.Discovery.Snmp
             sendsocket.ReceiveTimeout = ReceiveTimeOut;
 
             IPEndPoint iPEndPoint = new(ipaddr, 161);
-            // The same packet object is encoded for the request and later decoded with the reply.
+            // Encoded for the request; the reply is decoded into a packet of its own.
             SnmpV2Packet packet = new(readCommunity);
             if (oidList.Count < 1)
             {
@@ -189,8 +190,9 @@ namespace Jalrovik.Driver.DeviceSettingsApp.Discovery.Snmp
             {
                 try
                 {
-                    // Decoding overwrites the request varbinds held in the packet with those from
-                    // the reply.
+                    // A fresh packet, so that the request's placeholder varbinds are never read as
+                    // the reply's.
+                    packet = new SnmpV2Packet(readCommunity);
                     packet.decode(receivedata, recv);
 
                     Console.WriteLine("Get-Request OID : {0}  Response : {1}  IP Address : {2}", packet.Pdu.VbList[0].Oid, packet.Pdu.VbList[0].Value, iPEndPoint.Address);
@@ -223,10 +225,10 @@ namespace Jalrovik.Driver.DeviceSettingsApp.Discovery.Snmp
                 catch (Exception e)
                 {
                     Console.WriteLine("Received Packet Parsing: Packet decode failed with exception: {0}", e.Message);
-                    // If decoding throws, the callback still receives whatever varbinds the packet
-                    // holds at that point. This happens only when the first value's text is
-                    // non-blank.
-                    if (!string.IsNullOrWhiteSpace(packet.Pdu.VbList[0].Value.ToString()))
+                    // If decoding throws, the callback still receives whatever varbinds of the
+                    // reply the packet holds at that point. This happens only when it holds any
+                    // and the first value's text is non-blank.
+                    if (packet.Pdu.VbCount > 0 && !string.IsNullOrWhiteSpace(packet.Pdu.VbList[0].Value.ToString()))
                     {
                         Dictionary<string, string> responseDict = new();
                         responseDict.Add(OID.OID_IPAddress.Identifier, ipaddr.ToString());
@@ -318,6 +320,7 @@ namespace Jalrovik.Driver.DeviceSettingsApp.Discovery.Snmp
             // and without a callback.
             if (oidList.Count < 1)
             {
+                target.Close();
                 return;
             }
             foreach (OID oid in oidList)
@@ -564,113 +567,126 @@ namespace Jalrovik.Driver.DeviceSettingsApp.Discovery.Snmp
                     }
                 }
             }
-            catch
+            catch (Exception ex)
             {
                 // Entered when anything in the try above throws outside its inner handler,
-                // including a failed discovery decode or a failed send. It repeats the request
-                // with whatever engine values discover_packet holds at this point.
-                reply_packet = new SnmpV3Packet();
-                // create a USM authentication object to validate
-                if (authenticationDigest == AuthenticationDigests.None)
-                {
-                    reply_packet.NoAuthNoPriv(Encoding.UTF8.GetBytes(readonlyUsername));
-                }
-                else
-                {
-                    if (privacyProtocol == PrivacyProtocols.None)
-                    {
-                        reply_packet.authNoPriv(Encoding.UTF8.GetBytes(readonlyUsername), Encoding.UTF8.GetBytes(readonlyPassword), authenticationDigest);
-                    }
-                    else
-                    {
-                        reply_packet.authPriv(Encoding.UTF8.GetBytes(readonlyUsername), Encoding.UTF8.GetBytes(readonlyPassword), authenticationDigest, Encoding.UTF8.GetBytes(readonlyPassword), privacyProtocol);
-                    }
-                }
-                // set the authoritative (remote) engine ID, engine boots and engine time
-                reply_packet.SetEngineId((byte[])discover_packet.USM.EngineId);
-                reply_packet.SetEngineTime(discover_packet.USM.EngineBoots, discover_packet.USM.EngineTime);
-
-                // copy the max message size
-                reply_packet.MaxMessageSize = discover_packet.MaxMessageSize;
-
-                // Request OID data
-
-                reply_packet.ScopedPdu.Type = PduType.Get;
-                if (oidList.Count < 1)
+                // including a failed discovery decode or a failed send. Without an engine ID from
+                // discovery nothing is sent again; otherwise the request is repeated with the
+                // engine values discover_packet holds, and a second failure is only logged.
+                Console.WriteLine("GetRequestV3: Request failed with exception: {0}", ex.Message);
+                if (discover_packet.USM.EngineId.Length == 0)
                 {
                     return;
                 }
-                foreach (OID oid in oidList)
+                try
                 {
-                    reply_packet.ScopedPdu.VbList.Add(oid.Identifier);
-                }
-
-                bytedata = reply_packet.encode();
-
-                using (Socket socket = new(ipaddr.AddressFamily, SocketType.Dgram, ProtocolType.Udp))
-                {
-                    socket.ReceiveTimeout = ReceiveTimeOut;
-                    IPEndPoint sendpoint = new(ipaddr, 161);
-                    socket.SendTo(bytedata, sendpoint);
-
-                    try
+                    reply_packet = new SnmpV3Packet();
+                    // create a USM authentication object to validate
+                    if (authenticationDigest == AuthenticationDigests.None)
                     {
-                        EndPoint epv = sendpoint;
-                        recv = socket.ReceiveFrom(receivedata, ref epv);
-                        sendpoint = epv as IPEndPoint;
-
-                        if (recv > 0)
+                        reply_packet.NoAuthNoPriv(Encoding.UTF8.GetBytes(readonlyUsername));
+                    }
+                    else
+                    {
+                        if (privacyProtocol == PrivacyProtocols.None)
                         {
-                            reply_packet.decode(receivedata, recv);
+                            reply_packet.authNoPriv(Encoding.UTF8.GetBytes(readonlyUsername), Encoding.UTF8.GetBytes(readonlyPassword), authenticationDigest);
+                        }
+                        else
+                        {
+                            reply_packet.authPriv(Encoding.UTF8.GetBytes(readonlyUsername), Encoding.UTF8.GetBytes(readonlyPassword), authenticationDigest, Encoding.UTF8.GetBytes(readonlyPassword), privacyProtocol);
+                        }
+                    }
+                    // set the authoritative (remote) engine ID, engine boots and engine time
+                    reply_packet.SetEngineId((byte[])discover_packet.USM.EngineId);
+                    reply_packet.SetEngineTime(discover_packet.USM.EngineBoots, discover_packet.USM.EngineTime);
 
-                            Vb? vb = reply_packet.ScopedPdu.VbList.FirstOrDefault(o => o.Oid.Equals(SnmpConstants.usmStatsUnknownEngineIDs));
+                    // copy the max message size
+                    reply_packet.MaxMessageSize = discover_packet.MaxMessageSize;
 
-                            if (vb != null)
+                    // Request OID data
+
+                    reply_packet.ScopedPdu.Type = PduType.Get;
+                    if (oidList.Count < 1)
+                    {
+                        return;
+                    }
+                    foreach (OID oid in oidList)
+                    {
+                        reply_packet.ScopedPdu.VbList.Add(oid.Identifier);
+                    }
+
+                    bytedata = reply_packet.encode();
+
+                    using (Socket socket = new(ipaddr.AddressFamily, SocketType.Dgram, ProtocolType.Udp))
+                    {
+                        socket.ReceiveTimeout = ReceiveTimeOut;
+                        IPEndPoint sendpoint = new(ipaddr, 161);
+                        socket.SendTo(bytedata, sendpoint);
+
+                        try
+                        {
+                            EndPoint epv = sendpoint;
+                            recv = socket.ReceiveFrom(receivedata, ref epv);
+                            sendpoint = epv as IPEndPoint;
+
+                            if (recv > 0)
                             {
-                                Console.WriteLine("SNMP agent {0}: SNMPv3 Get-Request failed OID {1},  Response : {2}", sendpoint.Address, vb.Oid, vb.Value);
-                            }
+                                reply_packet.decode(receivedata, recv);
 
-                            if (reply_packet.ScopedPdu.ErrorStatus == 0 && reply_packet.ScopedPdu.VbCount > 0)
-                            {
-                                vb = reply_packet.ScopedPdu.VbList.FirstOrDefault(o => o.Oid.Equals(SnmpConstants.usmStatsUnknownSecurityNames));
+                                Vb? vb = reply_packet.ScopedPdu.VbList.FirstOrDefault(o => o.Oid.Equals(SnmpConstants.usmStatsUnknownEngineIDs));
 
                                 if (vb != null)
                                 {
                                     Console.WriteLine("SNMP agent {0}: SNMPv3 Get-Request failed OID {1},  Response : {2}", sendpoint.Address, vb.Oid, vb.Value);
                                 }
-                                else
+
+                                if (reply_packet.ScopedPdu.ErrorStatus == 0 && reply_packet.ScopedPdu.VbCount > 0)
                                 {
-                                    Dictionary<string, string> response_dict = new();
-                                    response_dict.Add(OID.OID_IPAddress.Identifier, ipaddr.ToString());
-                                    foreach (OID oid in oidList)
+                                    vb = reply_packet.ScopedPdu.VbList.FirstOrDefault(o => o.Oid.Equals(SnmpConstants.usmStatsUnknownSecurityNames));
+
+                                    if (vb != null)
                                     {
-                                        vb = reply_packet.Pdu.VbList.FirstOrDefault(o => o.Oid.Equals(oid.Identifier));
-                                        if (vb == null)
+                                        Console.WriteLine("SNMP agent {0}: SNMPv3 Get-Request failed OID {1},  Response : {2}", sendpoint.Address, vb.Oid, vb.Value);
+                                    }
+                                    else
+                                    {
+                                        Dictionary<string, string> response_dict = new();
+                                        response_dict.Add(OID.OID_IPAddress.Identifier, ipaddr.ToString());
+                                        foreach (OID oid in oidList)
                                         {
-                                            response_dict.Add(oid.Identifier, null);
-                                        }
-                                        else
-                                        {
-                                            if (!response_dict.ContainsKey(oid.Identifier))
+                                            vb = reply_packet.Pdu.VbList.FirstOrDefault(o => o.Oid.Equals(oid.Identifier));
+                                            if (vb == null)
                                             {
-                                                response_dict.Add(oid.Identifier, vb.Value.ToString());
+                                                response_dict.Add(oid.Identifier, null);
+                                            }
+                                            else
+                                            {
+                                                if (!response_dict.ContainsKey(oid.Identifier))
+                                                {
+                                                    response_dict.Add(oid.Identifier, vb.Value.ToString());
+                                                }
                                             }
                                         }
-                                    }
 
-                                    Application.Current.Dispatcher.Invoke(() =>
-                                    {
-                                        delegateMethod.Invoke(response_dict);
-                                    });
+                                        Application.Current.Dispatcher.Invoke(() =>
+                                        {
+                                            delegateMethod.Invoke(response_dict);
+                                        });
+                                    }
                                 }
                             }
-                        }
 
+                        }
+                        catch (Exception e)
+                        {
+                            Console.WriteLine("GetRequestV3: Request failed with exception: {0}", e.Message);
+                        }
                     }
-                    catch (Exception e)
-                    {
-                        Console.WriteLine("GetRequestV3: Request failed with exception: {0}", e.Message);
-                    }
+                }
+                catch (Exception e)
+                {
+                    Console.WriteLine("GetRequestV3: Request failed with exception: {0}", e.Message);
                 }
             }
 
@@ -770,8 +786,9 @@ namespace Jalrovik.Driver.DeviceSettingsApp.Discovery.Snmp
 
                         try
                         {
-                            // One packet object decodes every reply in turn. The fallback in the
-                            // catch reads whatever it holds at that point.
+                            // Each reply is decoded into a fresh packet, so the fallback in the
+                            // catch reads only what this reply gave.
+                            packet = new SnmpV2Packet(readCommunity);
                             packet.decode(receivedata, recv);
                             string responseIp = iPEndPoint.Address.ToString();
                             if (string.IsNullOrWhiteSpace(responseIp))
@@ -810,10 +827,10 @@ namespace Jalrovik.Driver.DeviceSettingsApp.Discovery.Snmp
                         catch (Exception e)
                         {
                             Console.WriteLine("ReceiveBroadcast: Packet decode failed with exception: {0}", e.Message);
-                            // After a failed decode, the packet's varbinds are still reported
-                            // under this sender's address. This happens only when the first
-                            // value's text is non-blank.
-                            if (!string.IsNullOrWhiteSpace(packet.Pdu.VbList[0].Value.ToString()))
+                            // After a failed decode, the varbinds this reply gave are still
+                            // reported under this sender's address. This happens only when there
+                            // are any and the first value's text is non-blank.
+                            if (packet.Pdu.VbCount > 0 && !string.IsNullOrWhiteSpace(packet.Pdu.VbList[0].Value.ToString()))
                             {
                                 string responseIp = iPEndPoint.Address.ToString();
                                 if (string.IsNullOrWhiteSpace(responseIp))
@@ -1053,109 +1070,118 @@ namespace Jalrovik.Driver.DeviceSettingsApp.Discovery.Snmp
                             Console.WriteLine("GetRequestV3: Request failed with exception: {0}", e.Message);
                         }
                     }
-                    catch
+                    catch (Exception ex)
                     {
                         // Entered when anything in the try above throws outside its inner handler.
                         // The request is rebuilt with whatever engine values discover_packet holds
-                        // at this point and sent to the same responder.
-                        reply_packet = new SnmpV3Packet();
-                        // create a USM authentication object to validate
-                        if (authenticationDigest == AuthenticationDigests.None)
+                        // at this point and sent to the same responder; a second failure is only
+                        // logged, and listening goes on.
+                        Console.WriteLine("SendBroadcastV3: Request failed with exception: {0}", ex.Message);
+                        try
                         {
-                            reply_packet.NoAuthNoPriv(Encoding.UTF8.GetBytes(readonlyUsername));
-                        }
-                        else
-                        {
-                            if (privacyProtocol == PrivacyProtocols.None)
+                            reply_packet = new SnmpV3Packet();
+                            // create a USM authentication object to validate
+                            if (authenticationDigest == AuthenticationDigests.None)
                             {
-                                reply_packet.authNoPriv(Encoding.UTF8.GetBytes(readonlyUsername), Encoding.UTF8.GetBytes(readonlyPassword), authenticationDigest);
+                                reply_packet.NoAuthNoPriv(Encoding.UTF8.GetBytes(readonlyUsername));
                             }
                             else
                             {
-                                reply_packet.authPriv(Encoding.UTF8.GetBytes(readonlyUsername), Encoding.UTF8.GetBytes(readonlyPassword), authenticationDigest, Encoding.UTF8.GetBytes(readonlyPassword), privacyProtocol);
-                            }
-                        }
-
-                        // set the authoritative (remote) engine ID, engine boots and engine time
-                        reply_packet.SetEngineId((byte[])discover_packet.USM.EngineId);
-                        reply_packet.SetEngineTime(discover_packet.USM.EngineBoots, discover_packet.USM.EngineTime);
-
-                        // copy the max message size
-                        reply_packet.MaxMessageSize = discover_packet.MaxMessageSize;
-
-                        // Request data
-
-                        reply_packet.ScopedPdu.Type = PduType.Get;
-                        if (oidList.Count < 1)
-                        {
-                            return;
-                        }
-                        foreach (OID oid in oidList)
-                        {
-                            reply_packet.ScopedPdu.VbList.Add(oid.Identifier);
-                        }
-
-                        bytedata = reply_packet.encode();
-
-                        using Socket socket = new(addressFamily, SocketType.Dgram, ProtocolType.Udp);
-                        socket.ReceiveTimeout = ReceiveTimeOut;
-                        IPEndPoint sendpoint = new(ep.Address, 161);
-                        socket.SendTo(bytedata, sendpoint);
-                        try
-                        {
-                            EndPoint epv = sendpoint;
-                            recv = socket.ReceiveFrom(receivedata, ref epv);
-                            sendpoint = epv as IPEndPoint;
-
-                            if (recv > 0)
-                            {
-                                reply_packet.decode(receivedata, recv);
-
-                                Vb? vb = reply_packet.ScopedPdu.VbList.FirstOrDefault(o => o.Oid.Equals(SnmpConstants.usmStatsUnknownEngineIDs));
-
-                                if (vb != null)
+                                if (privacyProtocol == PrivacyProtocols.None)
                                 {
-                                    Console.WriteLine("SNMP agent {0}: SNMPv3 Get-Request failed OID {1},  Response : {2}", sendpoint.Address, vb.Oid, vb.Value);
-                                    continue;
+                                    reply_packet.authNoPriv(Encoding.UTF8.GetBytes(readonlyUsername), Encoding.UTF8.GetBytes(readonlyPassword), authenticationDigest);
                                 }
                                 else
                                 {
-                                    if (reply_packet.ScopedPdu.ErrorStatus == 0 && reply_packet.ScopedPdu.VbCount > 0)
-                                    {
-                                        vb = reply_packet.ScopedPdu.VbList.FirstOrDefault(o => o.Oid.Equals(SnmpConstants.usmStatsUnknownSecurityNames));
-
-                                        if (vb != null)
-                                        {
-                                            Console.WriteLine("SNMP agent {0}: SNMPv3 Get-Request failed OID {1},  Response : {2}", sendpoint.Address, vb.Oid, vb.Value);
-                                        }
-                                        else
-                                        {
-                                            Dictionary<string, string> responseDict = new() { { OID.OID_IPAddress.Identifier, sendpoint.Address.ToString() } };
-                                            foreach (OID oid in oidList)
-                                            {
-                                                vb = reply_packet.Pdu.VbList.FirstOrDefault(o => o.Oid.Equals(oid.Identifier));
-                                                if (vb == null)
-                                                {
-                                                    responseDict.Add(oid.Identifier, null);
-                                                }
-                                                else
-                                                {
-                                                    if (!responseDict.ContainsKey(oid.Identifier))
-                                                    {
-                                                        responseDict.Add(oid.Identifier, vb.Value.ToString());
-                                                    }
-                                                }
-                                            }
-
-                                            Application.Current.Dispatcher.Invoke(() =>
-                                            {
-                                                delegateMethod.Invoke(responseDict);
-                                            });
-                                        }
-                                    }
+                                    reply_packet.authPriv(Encoding.UTF8.GetBytes(readonlyUsername), Encoding.UTF8.GetBytes(readonlyPassword), authenticationDigest, Encoding.UTF8.GetBytes(readonlyPassword), privacyProtocol);
                                 }
                             }
 
+                            // set the authoritative (remote) engine ID, engine boots and engine time
+                            reply_packet.SetEngineId((byte[])discover_packet.USM.EngineId);
+                            reply_packet.SetEngineTime(discover_packet.USM.EngineBoots, discover_packet.USM.EngineTime);
+
+                            // copy the max message size
+                            reply_packet.MaxMessageSize = discover_packet.MaxMessageSize;
+
+                            // Request data
+
+                            reply_packet.ScopedPdu.Type = PduType.Get;
+                            if (oidList.Count < 1)
+                            {
+                                return;
+                            }
+                            foreach (OID oid in oidList)
+                            {
+                                reply_packet.ScopedPdu.VbList.Add(oid.Identifier);
+                            }
+
+                            bytedata = reply_packet.encode();
+
+                            using Socket socket = new(addressFamily, SocketType.Dgram, ProtocolType.Udp);
+                            socket.ReceiveTimeout = ReceiveTimeOut;
+                            IPEndPoint sendpoint = new(ep.Address, 161);
+                            socket.SendTo(bytedata, sendpoint);
+                            try
+                            {
+                                EndPoint epv = sendpoint;
+                                recv = socket.ReceiveFrom(receivedata, ref epv);
+                                sendpoint = epv as IPEndPoint;
+
+                                if (recv > 0)
+                                {
+                                    reply_packet.decode(receivedata, recv);
+
+                                    Vb? vb = reply_packet.ScopedPdu.VbList.FirstOrDefault(o => o.Oid.Equals(SnmpConstants.usmStatsUnknownEngineIDs));
+
+                                    if (vb != null)
+                                    {
+                                        Console.WriteLine("SNMP agent {0}: SNMPv3 Get-Request failed OID {1},  Response : {2}", sendpoint.Address, vb.Oid, vb.Value);
+                                        continue;
+                                    }
+                                    else
+                                    {
+                                        if (reply_packet.ScopedPdu.ErrorStatus == 0 && reply_packet.ScopedPdu.VbCount > 0)
+                                        {
+                                            vb = reply_packet.ScopedPdu.VbList.FirstOrDefault(o => o.Oid.Equals(SnmpConstants.usmStatsUnknownSecurityNames));
+
+                                            if (vb != null)
+                                            {
+                                                Console.WriteLine("SNMP agent {0}: SNMPv3 Get-Request failed OID {1},  Response : {2}", sendpoint.Address, vb.Oid, vb.Value);
+                                            }
+                                            else
+                                            {
+                                                Dictionary<string, string> responseDict = new() { { OID.OID_IPAddress.Identifier, sendpoint.Address.ToString() } };
+                                                foreach (OID oid in oidList)
+                                                {
+                                                    vb = reply_packet.Pdu.VbList.FirstOrDefault(o => o.Oid.Equals(oid.Identifier));
+                                                    if (vb == null)
+                                                    {
+                                                        responseDict.Add(oid.Identifier, null);
+                                                    }
+                                                    else
+                                                    {
+                                                        if (!responseDict.ContainsKey(oid.Identifier))
+                                                        {
+                                                            responseDict.Add(oid.Identifier, vb.Value.ToString());
+                                                        }
+                                                    }
+                                                }
+
+                                                Application.Current.Dispatcher.Invoke(() =>
+                                                {
+                                                    delegateMethod.Invoke(responseDict);
+                                                });
+                                            }
+                                        }
+                                    }
+                                }
+
+                            }
+                            catch (Exception e)
+                            {
+                                Console.WriteLine("GetRequestV3: Request failed with exception: {0}", e.Message);
+                            }
                         }
                         catch (Exception e)
                         {
