@@ -14,6 +14,9 @@ namespace Jalrovik.Driver.DeviceSettingsApp.Tests
     /// </summary>
     public class DeviceStatusTests
     {
+        /// <summary>
+        /// Opens the tab for a queue of the model; a null deviceOptions stores none at all.
+        /// </summary>
         private static DeviceStatusViewModel OpenTab(string model, string deviceOptions)
         {
             GlobalSettings.IsUPD = true;
@@ -30,7 +33,7 @@ namespace Jalrovik.Driver.DeviceSettingsApp.Tests
                 ("HDDSize", "Int32", "40"),
                 ("RAMSize", "Int32", "64"),
                 ("RDiskSize", "Int32", "16")
-            }));
+            }.Where(x => x.Item3 != null).ToArray()));
             return new DeviceStatusViewModel();
         }
 
@@ -77,6 +80,14 @@ namespace Jalrovik.Driver.DeviceSettingsApp.Tests
             Assert.Equal(stored, QueueStore.Read("Office", "DeviceOptions"));
             Assert.Equal(DeviceOptionsData.PunchOptions.Punch23Unit, viewModel.PunchCount);
             Assert.True(Row(viewModel, Resources.PaperFeeder3).IsSelected);
+        }
+
+        [Fact]
+        public void AQueueWithoutStoredOptionsOpensWithNoneTicked()
+        {
+            var viewModel = OpenTab("TASKalfa 250ci", null);
+
+            Assert.DoesNotContain(viewModel.AvailableOptions, x => x.IsOptional && x.IsSelected);
         }
 
         [Fact]

@@ -144,5 +144,13 @@ namespace Jalrovik.Driver.DeviceSettingsApp.Tests
             Assert.Equal("v3", QueueStore.Read("Lobby", "SnmpSetting"));
             Assert.Equal("lobby", QueueStore.Read("Lobby", "Snmpv3UserName"));
         }
+
+        [Fact]
+        public void WorkflowPolicyEnabledOnTheQueueShowsEnabled()
+        {
+            QueueStore.Use(("Office", new[] { ("WorkflowPolicy", "Int32", "2") }));
+
+            Assert.True(new PrintWorkflowViewModel().IsPrintWorkflowPolicyEnabled);
+        }
     }
 }

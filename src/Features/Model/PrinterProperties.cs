@@ -195,12 +195,12 @@ namespace Jalrovik.Driver.DeviceSettingsApp.Features.Model
             // listener sees these events.
             PrinterPropertyName = propName;
             PrinterPropertyType = propType;
-            PrinterPropertyBoolValue = false;
-            PrinterPropertyStrValue = null;
-            PrinterPropertyIntValue = 0;
-            PrinterPropertyBoolValueOrig = false;
-            PrinterPropertyStrValueOrig = null;
-            PrinterPropertyIntValueOrig = 0;
+            PrinterPropertyBoolValue = bValue;
+            PrinterPropertyStrValue = strValue;
+            PrinterPropertyIntValue = iValue;
+            PrinterPropertyBoolValueOrig = bValue;
+            PrinterPropertyStrValueOrig = strValue;
+            PrinterPropertyIntValueOrig = iValue;
         }
 
         public event PropertyChangedEventHandler PropertyChanged;

@@ -38,11 +38,11 @@ namespace Jalrovik.Driver.DeviceSettingsApp.Features.View.DeviceDiscoveryTab
             if (GlobalSettings.IsUPD == false)
                 return;
             ddvm = DeviceDiscoveryViewModel.Instance;
-            // Mirrors the busy flag onto the window-level indicator. The property name is matched
-            // as a string.
+            // Mirrors the busy flag onto the window-level indicator, when there is one. The
+            // property name is matched as a string.
             ddvm.PropertyChanged += (s, e) =>
                                     {
-                                        if (e.PropertyName == "IsBusyChecking")
+                                        if (e.PropertyName == "IsBusyChecking" && BusyChecking != null)
                                         {
                                             BusyChecking.IsBusy = ddvm.IsBusyChecking;
                                         }

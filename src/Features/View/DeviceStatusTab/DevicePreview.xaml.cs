@@ -168,12 +168,13 @@ namespace Jalrovik.Driver.DeviceSettingsApp.Features.View.DeviceStatusTab
         }
 
         /// <summary>
-        /// Builds the installed-unit bit mask handed to Generate3DDevicePreview. Vendor and group
-        /// presets come first, then one pass over the selected options. Bits are only OR-ed into or
-        /// masked out of the field's current value.
+        /// Builds the installed-unit bit mask handed to Generate3DDevicePreview. It starts empty on
+        /// every redraw, so a deselected option leaves no bit behind; vendor and group presets come
+        /// first, then one pass over the selected options.
         /// </summary>
         private void GetDeviceInstalledByDeviceOption(List<DeviceOptions> installedOptionsList)
         {
+            this.dwDeviceInstalled = 0;
             // These bits depend only on vendor and group, not on any option. They are set before
             // the option pass so that finisher options below can clear them.
             if ((this.iVendor == 1 && this.iGroup == 18) || (this.iVendor == 2 && this.iGroup == 16))

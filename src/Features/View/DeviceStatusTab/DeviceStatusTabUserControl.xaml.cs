@@ -41,11 +41,12 @@ namespace Jalrovik.Driver.DeviceSettingsApp.Features.View.DeviceStatusTab
                 return;
 
             dsvm = DeviceStatusViewModel.Instance;
-            // Mirrors the view model's busy flag onto the window-level indicator. The property
-            // name is matched as a string, so renaming the property stops this from firing.
+            // Mirrors the view model's busy flag onto the window-level indicator, when there is
+            // one. The property name is matched as a string, so renaming the property stops this
+            // from firing.
             dsvm.PropertyChanged += (s, e) =>
                                     {
-                                        if (e.PropertyName == "IsBusyAutoConfiguring")
+                                        if (e.PropertyName == "IsBusyAutoConfiguring" && BusyAutoConfiguring != null)
                                         {
                                             BusyAutoConfiguring.IsBusy = dsvm.IsBusyAutoConfiguring;
                                         }
@@ -127,6 +128,7 @@ namespace Jalrovik.Driver.DeviceSettingsApp.Features.View.DeviceStatusTab
             if (item.IsSelected && !item.IsConstrained)
             {
                 if (item.OptionName == Properties.Resources.SheetFinisher4000 ||
+                    item.OptionName == Properties.Resources.SheetFinisher4000DF7130 ||
                     item.OptionName == Properties.Resources.SheetFinisher4000DF7150 ||
                     item.OptionName == Properties.Resources.SheetFinisher3000 ||
                     item.OptionName == Properties.Resources.SheetFinisher1000 ||
@@ -233,10 +235,13 @@ namespace Jalrovik.Driver.DeviceSettingsApp.Features.View.DeviceStatusTab
             // Toggling by hand stands in for the checkbox's own Space handling.
             item.IsSelected = !item.IsSelected;
             dsvm.UpdateCheckDevice(item.OptionName, item.IsSelected, item.IsConstrained);
-            // For punch unit devices, show the settings dialog right away
-            if (item.IsSelected && !item.IsConstrained)
+            // For punch unit devices, show the settings dialog right away, except for the vendor
+            // and group pair that never opens it
+            if (item.IsSelected && !item.IsConstrained && !(GlobalSettings.VendorID == 3 && GlobalSettings.ExtGroupID == 56))
             {
                 if (item.OptionName == Properties.Resources.SheetFinisher4000 ||
+                    item.OptionName == Properties.Resources.SheetFinisher4000DF7130 ||
+                    item.OptionName == Properties.Resources.SheetFinisher4000DF7150 ||
                     item.OptionName == Properties.Resources.SheetFinisher3000 ||
                     item.OptionName == Properties.Resources.SheetFinisher1000 ||
                     item.OptionName == Properties.Resources.SheetFinisher500 ||

@@ -441,11 +441,15 @@ namespace Jalrovik.Driver.DeviceSettingsApp.Features.ViewModel.DeviceStatusTab
             // The split does not trim, so stored names must be comma-separated with no spaces;
             // "HardDisk,RAMDisk" gives "HardDisk" and "RAMDisk". "None" becomes a one-entry list,
             // which is why the flag above is checked as well. When the stored value is null,
-            // DeviceOptions keeps its previous list.
+            // DeviceOptions keeps its previous list, or starts empty on the first load.
             if (strDeviceOptions != null)
             {
                 string[] strDeviceOptionsList = strDeviceOptions.Split(',');
                 DeviceOptions = new List<string>(strDeviceOptionsList);
+            }
+            else if (DeviceOptions == null)
+            {
+                DeviceOptions = new List<string>();
             }
 
             // Built before the rows because SetInvalidCombinationConstraints, run later from
@@ -628,13 +632,14 @@ namespace Jalrovik.Driver.DeviceSettingsApp.Features.ViewModel.DeviceStatusTab
 
                 foreach (var gpdPp in cassetteCons.ConstraintCombination)
                 {
-                    IsNotSupportedCombination = false;
                     string constraintName = DeviceOptionsData.DeviceOptionValuesMap.FirstOrDefault(x => x.Key.Equals(gpdPp.Property)).Value;
                     var cassettePreReq = AvailableOptions.FirstOrDefault(x => x.OptionName == constraintName);
+                    // An entry without a row leaves the outcome of the entries before it.
                     if (cassettePreReq == null)
                     {
                         continue;
                     }
+                    IsNotSupportedCombination = false;
 
                     // The comparison is case-sensitive; only the exact text "True" selects the
                     // requirement branch.
@@ -761,9 +766,8 @@ namespace Jalrovik.Driver.DeviceSettingsApp.Features.ViewModel.DeviceStatusTab
         }
 
         /// <summary>
-        /// Disabling clears the row's selection but does not call InstallUninstallDevice, so the
-        /// stored DeviceOptions string is not changed here. The three methods below follow the same
-        /// pattern.
+        /// Disabling clears the row's selection and takes it out of the stored DeviceOptions string.
+        /// The three methods below follow the same pattern.
         /// </summary>
         private void DisableEnableSideFeeder()
         {
@@ -778,6 +782,7 @@ namespace Jalrovik.Driver.DeviceSettingsApp.Features.ViewModel.DeviceStatusTab
                 {
                     doptions.IsEnabled = false;
                     doptions.IsSelected = false;
+                    InstallUninstallDevice(doptions.OptionName, doptions.IsSelected, doptions.IsConstrained);
                 }
                 else
                 {
@@ -799,6 +804,7 @@ namespace Jalrovik.Driver.DeviceSettingsApp.Features.ViewModel.DeviceStatusTab
                 {
                     doptions.IsEnabled = false;
                     doptions.IsSelected = false;
+                    InstallUninstallDevice(doptions.OptionName, doptions.IsSelected, doptions.IsConstrained);
                 }
                 else
                 {
@@ -820,6 +826,7 @@ namespace Jalrovik.Driver.DeviceSettingsApp.Features.ViewModel.DeviceStatusTab
                 {
                     doptions.IsEnabled = false;
                     doptions.IsSelected = false;
+                    InstallUninstallDevice(doptions.OptionName, doptions.IsSelected, doptions.IsConstrained);
                 }
                 else
                 {
@@ -841,6 +848,7 @@ namespace Jalrovik.Driver.DeviceSettingsApp.Features.ViewModel.DeviceStatusTab
                 {
                     doptions.IsEnabled = false;
                     doptions.IsSelected = false;
+                    InstallUninstallDevice(doptions.OptionName, doptions.IsSelected, doptions.IsConstrained);
                 }
                 else
                 {
@@ -979,7 +987,8 @@ namespace Jalrovik.Driver.DeviceSettingsApp.Features.ViewModel.DeviceStatusTab
                 // Removing one of these finishers also drops every stored punch entry and resets
                 // PunchCount.
                 if ((deviceOption == Resources.SheetFinisher4000) || (deviceOption == Resources.SheetFinisher3000) || (deviceOption == Resources.SheetFinisher1000)
-                    || (deviceOption == Resources.SheetFinisher500) || (deviceOption == Resources.InnerFinisher))
+                    || (deviceOption == Resources.SheetFinisher500) || (deviceOption == Resources.InnerFinisher)
+                    || (deviceOption == Resources.SheetFinisher4000DF7150) || (deviceOption == Resources.SheetFinisher4000DF7130))
                 {
                     int punchTypeCount = Enum.GetNames(typeof(DeviceOptionsData.PunchOptions)).Length;
                     for (int punchCount = 2; punchCount <= punchTypeCount; punchCount++)
@@ -1721,12 +1730,16 @@ namespace Jalrovik.Driver.DeviceSettingsApp.Features.ViewModel.DeviceStatusTab
 
             AddInstalledOptions();
             var strDeviceOptions = Convert.ToString(GetPropertyValue(DeviceOptionsProperty));
-            // When the stored string is blank, DeviceOptions keeps its previous list, and the
-            // count check below sees that list.
+            // A blank stored string, as the no-options path stores, empties DeviceOptions, and the
+            // count check below sees no options.
             if (!string.IsNullOrWhiteSpace(strDeviceOptions))
             {
                 string[] strDeviceOptionList = strDeviceOptions.Split(',');
                 DeviceOptions = new List<string>(strDeviceOptionList);
+            }
+            else
+            {
+                DeviceOptions = new List<string>();
             }
 
             if (DeviceOptions == null || DeviceOptions.Count == 0)
@@ -1763,9 +1776,6 @@ namespace Jalrovik.Driver.DeviceSettingsApp.Features.ViewModel.DeviceStatusTab
                 KactConnect.SetPrinterPort(GlobalSettings.KNMServerPortName, snmpReadCommunityName);
             }
 
-            // The flag is reset for every listed entry, including entries with no row. The outcome
-            // therefore rests on the last entry visited: if that entry's option has no row, the
-            // feature is left as it is.
             return Utility.AutoConfigStatus.AutoConfigSuccess;
         }
 
@@ -1803,7 +1813,7 @@ namespace Jalrovik.Driver.DeviceSettingsApp.Features.ViewModel.DeviceStatusTab
         {
             string strDeviceOptions = "";
 
-            if (Options != null && Options.Count != 0 && !Options.Equals("None"))
+            if (Options != null && Options.Count != 0 && !Options.Contains("None"))
             {
                 strDeviceOptions = DeviceOptionMap.GetDeviceOptions(string.Join(",", Options.ToArray()));
 

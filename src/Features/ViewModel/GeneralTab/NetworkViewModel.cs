@@ -639,6 +639,7 @@ namespace Jalrovik.Driver.DeviceSettingsApp.Features.ViewModel.GeneralTab
 #if (DEBUG)
                 System.Windows.Forms.MessageBox.Show(reason);
 #endif
+                return ErrStatus.STATUS_NG;
             }
             return ErrStatus.STATUS_OK;
         }
@@ -651,10 +652,11 @@ namespace Jalrovik.Driver.DeviceSettingsApp.Features.ViewModel.GeneralTab
             OtherModels = null;
             List<SnmpPrinters> foundPrinters = new List<SnmpPrinters>();
             // Get list of all installed printers.
-            ManagementObjectSearcher prnObjects =
+            using ManagementObjectSearcher prnObjects =
                 new ManagementObjectSearcher(@"SELECT Name, DriverName, PortName from Win32_Printer");
+            using ManagementObjectCollection printers = prnObjects.Get();
             // Enumerate each printer.
-            foreach (ManagementObject printer in prnObjects.Get())
+            foreach (ManagementObject printer in printers)
             {
                 string currentPrinterName = printer.GetPropertyValue("Name").ToString();
                 //skip the same printer
@@ -676,7 +678,7 @@ namespace Jalrovik.Driver.DeviceSettingsApp.Features.ViewModel.GeneralTab
                     continue;
                 }
                 // Check if driver has SNMP settings
-                PowerShell ps = PowerShell.Create();
+                using PowerShell ps = PowerShell.Create();
                 ps.AddCommand("Get-PrinterProperty");
                 ps.AddParameter("PrinterName", currentPrinterName);
                 ps.AddParameter(("PropertyName"), PrinterPropertyFeature.SnmpSetting);

@@ -24,10 +24,8 @@ namespace Jalrovik.Driver.DeviceSettingsApp.Features.ViewModel.GeneralTab
 
         protected override ErrStatus InitializeFromQpBag()
         {
-            // Both results are discarded, so IsPrintWorkflowPolicyEnabled stays false after
-            // construction.
-            GetQueueWorkflowPolicy();
-            GetRegistryWorkflowPolicy();
+            // The policy is enabled when the queue or the registry enables it.
+            _isPrintWorkflowPolicyEnabled = GetQueueWorkflowPolicy() || GetRegistryWorkflowPolicy();
 
             return ErrStatus.STATUS_OK;
         }

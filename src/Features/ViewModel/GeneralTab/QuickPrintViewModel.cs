@@ -67,9 +67,8 @@ namespace Jalrovik.Driver.DeviceSettingsApp.Features.ViewModel.GeneralTab
 
                 _hideOtherTabs = value;
 
-                // Set from the raw value even when ShowQuickPrint is false, so reloading with
-                // HideOtherTabs false can enable this while quick print is off.
-                QuickPrintDefaultIsEnabled = !(value); // only enable unless hide other tabs is checked
+                // Enabled only while quick print is shown, as the ShowQuickPrint setter does.
+                QuickPrintDefaultIsEnabled = _showQuickPrint && !(value); // only enable unless hide other tabs is checked
 
 
                 SetPropertyValue(HideOtherTabsProperty, value);
@@ -151,6 +150,7 @@ namespace Jalrovik.Driver.DeviceSettingsApp.Features.ViewModel.GeneralTab
             catch (Exception exc)
             {
                 System.Diagnostics.Debug.WriteLine(exc.Message);
+                return ErrStatus.STATUS_NG;
             }
 
             return ErrStatus.STATUS_OK;

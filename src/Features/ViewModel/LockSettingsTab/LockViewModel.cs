@@ -403,6 +403,8 @@ namespace Jalrovik.Driver.DeviceSettingsApp.Features.ViewModel.LockSettingsTab
                         WorkerReportsProgress = true
                     };
                     worker.DoWork += ConfigureSave;
+                    // Each unlock saves anew.
+                    _taskDone = false;
                     worker.RunWorkerAsync();
                 }
                 else
