@@ -55,6 +55,10 @@ namespace Jalrovik.Driver.DeviceSettingsApp.Tests
 
             Assert.Equal("", DeviceOptionMap.GetExternalStorage());
             Assert.Equal("", DeviceOptionMap.GetPunchOptions());
+
+            UseQueue("", "5");
+
+            Assert.Equal("", DeviceOptionMap.GetPunchOptions());
         }
 
         [Fact]

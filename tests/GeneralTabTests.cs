@@ -1,6 +1,9 @@
 using System.Collections.Generic;
+using System.Globalization;
+using System.Windows.Data;
 using Jalrovik.Driver.DeviceSettingsApp.Features.Model;
 using Jalrovik.Driver.DeviceSettingsApp.Features.ViewModel.GeneralTab;
+using Jalrovik.Driver.DeviceSettingsApp.Helpers;
 using Xunit;
 
 namespace Jalrovik.Driver.DeviceSettingsApp.Tests
@@ -113,6 +116,17 @@ namespace Jalrovik.Driver.DeviceSettingsApp.Tests
             Assert.Equal("admin", QueueStore.Read("Office", "Snmpv3UserName"));
             Assert.Equal("v3", QueueStore.Read("Office", "SnmpSetting"));
             Assert.Equal("private", viewModel.Snmpv1v2ReadCommunityName);
+        }
+
+        [Fact]
+        public void SnmpRadioButtonsWriteOnlyTheCheckedChoice()
+        {
+            var converter = new EnumMatchToBooleanConverter();
+
+            Assert.Equal(NetworkViewModel.SNMPSettingsEnum.v3,
+                converter.ConvertBack(true, typeof(NetworkViewModel.SNMPSettingsEnum), "v3", CultureInfo.InvariantCulture));
+            Assert.Same(Binding.DoNothing,
+                converter.ConvertBack(false, typeof(NetworkViewModel.SNMPSettingsEnum), "v1v2", CultureInfo.InvariantCulture));
         }
 
         [Fact]

@@ -248,13 +248,14 @@ namespace Jalrovik.Driver.DeviceSettingsApp.Helpers
             
             // The model name must match the installed driver's GPD name exactly, including the "
             // v4 KX (output type)" suffix and the brand prefix for non-OEM builds.
-            string UpdModelName = KactConnect.GetUpdModelName() + " v4 KX (" + GlobalSettings.OutputType + ")";
+            string queueModelName = KactConnect.GetUpdModelName();
+            string UpdModelName = queueModelName + " v4 KX (" + GlobalSettings.OutputType + ")";
             if (!GlobalSettings.IsOEM)
             {
                 UpdModelName = "Jalrovik " + UpdModelName;
             }
  
-            if (string.IsNullOrWhiteSpace(UpdModelName)) 
+            if (string.IsNullOrWhiteSpace(queueModelName)) 
             {
                 return null;
             }
@@ -309,14 +310,18 @@ namespace Jalrovik.Driver.DeviceSettingsApp.Helpers
         public static string GetPunchOptions()
         {
             
-            int saddlestitchingMemory = Convert.ToInt32(Utility.LoadSpecificValue("PunchCount"));
+            // A stored value that is not a number reads as 0, no punch.
+            int.TryParse(Convert.ToString(Utility.LoadSpecificValue("PunchCount")), out int saddlestitchingMemory);
             string result = "";
             try
             {
-                // Casting an int to an enum never fails. An undefined number gives a ToString of
-                // digits, GetField returns null, and the next line then throws
-                // NullReferenceException, which isn't caught.
+                // Casting an int to an enum never fails, so a number that names no member gives
+                // an empty string here.
                 DeviceOptionsData.PunchOptions punch = (DeviceOptionsData.PunchOptions)saddlestitchingMemory;
+                if (!Enum.IsDefined(punch))
+                {
+                    return "";
+                }
                 DescriptionAttribute[] attributes = (DescriptionAttribute[])punch.GetType().GetField(punch.ToString()).GetCustomAttributes(typeof(DescriptionAttribute), false);
                 if (!string.IsNullOrWhiteSpace(attributes[0]?.Description))
                 {

@@ -38,23 +38,23 @@ namespace Jalrovik.Driver.DeviceSettingsApp.Helpers
 
             string targetValue = parameter.ToString();
 
-            // Only a button becoming checked writes a value; unchecking returns null so the
-            // property keeps the other button's choice.
+            // Only a button becoming checked writes a value; unchecking leaves the binding
+            // alone, so the property keeps the other button's choice.
             if (useValue)
             {
 
-                // Unwraps Nullable<T> so the parameter can be parsed into the enum itself; a name
-                // that isn't in the enum makes Enum.Parse throw.
+                // Unwraps Nullable<T> so the parameter can be parsed into the enum itself, ignoring
+                // case as Convert does; a name that isn't in the enum makes Enum.Parse throw.
                 Type enumType = Nullable.GetUnderlyingType(targetType);
                 if (enumType == null)
                 {
                     enumType = targetType;
                 }
 
-                return Enum.Parse(enumType, targetValue);
+                return Enum.Parse(enumType, targetValue, true);
             }
 
-            return null;
+            return Binding.DoNothing;
         }
     }
 }

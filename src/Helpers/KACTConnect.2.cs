@@ -156,6 +156,7 @@ namespace Jalrovik.Driver.DeviceSettingsApp.Helpers
             port.dwPortNumber = 9100;  // it defaults on 9100 because that is the default raw port protocol used by jalrovik
             port.dwReserved = 0;
             port.sztPortName = portName;  //specify Port Name                            
+            port.sztHostAddress = portName;  // specify Host Address
             // The port name doubles as the IP address. Strings longer than a field's SizeConst
             // minus one are cut to fit, so an address must be at most 15 characters.
             port.sztIPAddress = portName;  // specify IP Address
@@ -174,7 +175,8 @@ namespace Jalrovik.Driver.DeviceSettingsApp.Helpers
             uint pcbOutputNeeded;
             uint pwdStatus;
 
-            XcvData(
+            // A failed call gives its Win32 error in place of the monitor's status.
+            if (!XcvData(
                 handle,
                 "AddPort",
                 parameters,
@@ -183,15 +185,19 @@ namespace Jalrovik.Driver.DeviceSettingsApp.Helpers
                 0U,
                 out pcbOutputNeeded,
                 out pwdStatus
-            );
+            ))
+            {
+                pwdStatus = (uint)Marshal.GetLastWin32Error();
+            }
 
             // The handle is closed and the buffer freed only after XcvData returns, because the
             // monitor reads from the buffer during the call.
             ClosePrinter(handle);
             Marshal.FreeHGlobal(parameters);
 
-            // This is the monitor's own status for AddPort, where 0 means success. Callers get
-            // either this or the OpenPrinter error, and both use 0 for success.
+            // This is the monitor's own status for AddPort, where 0 means success, or the
+            // XcvData error. Callers get either this or the OpenPrinter error, and both use 0 for
+            // success.
             return (int)pwdStatus;
         }
 
@@ -430,7 +436,7 @@ namespace Jalrovik.Driver.DeviceSettingsApp.Helpers
                 pInfo.CreateNoWindow = true;
                 pInfo.Arguments = sCommand2Execute;
 
-                Process process = new Process();
+                using Process process = new Process();
                 if (process == null)
                     return false;
                 process.StartInfo = pInfo;
@@ -472,7 +478,7 @@ namespace Jalrovik.Driver.DeviceSettingsApp.Helpers
         /// </summary>
         public static string GetUPDModelName()
         {
-            var PowerShellInstance = PowerShell.Create();
+            using var PowerShellInstance = PowerShell.Create();
             if (PowerShellInstance == null)
                 return null;
 

@@ -115,7 +115,7 @@ namespace Jalrovik.Driver.DeviceSettingsApp.Helpers
             public uint dwReserved;
 
             [MarshalAs(UnmanagedType.ByValTStr, SizeConst = MaxNetworknameLen)]
-            private readonly string sztHostAddress;
+            public string sztHostAddress;
 
             [MarshalAs(UnmanagedType.ByValTStr, SizeConst = MaxSnmpCommunityStrLen)]
             public string sztSNMPCommunity;
@@ -178,7 +178,7 @@ namespace Jalrovik.Driver.DeviceSettingsApp.Helpers
         /// Add a Standard TCP/IP port.
         /// </summary>
         /// <param name="portName">Port name.</param>
-        /// <returns>The Win32 error when the port monitor cannot be opened, otherwise the status of the AddPort call.</returns>
+        /// <returns>The Win32 error when the port monitor cannot be opened or the AddPort call fails, otherwise the status of the AddPort call.</returns>
         public static int AddLocalPort(string portName)
         {
             // Init printer default parameters. These are then used to call the OpenPrinter function
@@ -209,6 +209,7 @@ namespace Jalrovik.Driver.DeviceSettingsApp.Helpers
                 dwPortNumber = 9100,
                 dwReserved = 0, // must be 0
                 sztPortName = portName,
+                sztHostAddress = portName,
                 sztIPAddress = portName,
                 sztSNMPCommunity = "public",
                 dwSNMPEnabled = 1, // SNMP enable
@@ -221,9 +222,12 @@ namespace Jalrovik.Driver.DeviceSettingsApp.Helpers
             var portDataPointer = Marshal.AllocHGlobal((int)dwPortDataSize);
             Marshal.StructureToPtr(portData, portDataPointer, true);
 
-            // The result of XcvData itself is discarded; only the control-code status is returned,
-            // and 0 reports success.
-            XcvData(phPrinter, @"AddPort", portDataPointer, dwPortDataSize, IntPtr.Zero, 0, out _, out var status);
+            // A failed call gives its Win32 error in place of the control-code status; 0 reports
+            // success.
+            if (!XcvData(phPrinter, @"AddPort", portDataPointer, dwPortDataSize, IntPtr.Zero, 0, out _, out var status))
+            {
+                status = (uint)Marshal.GetLastWin32Error();
+            }
             ClosePrinter(phPrinter);
             // The unmanaged buffer is freed only after XcvData has returned, because the native
             // call reads from it.
@@ -433,7 +437,7 @@ namespace Jalrovik.Driver.DeviceSettingsApp.Helpers
                     CreateNoWindow = true,
                     Arguments = arg
                 };
-                var process = new Process { StartInfo = startInfo };
+                using var process = new Process { StartInfo = startInfo };
                 process.Start();
                 // Blocks the caller until the tool exits; true means only that it ran, not that
                 // any settings changed.
@@ -477,7 +481,7 @@ namespace Jalrovik.Driver.DeviceSettingsApp.Helpers
         public static string GetUpdModelName()
         {
             // Runs the Get-PrinterProperty cmdlet for the selected printer's ModelName property.
-            var ps = PowerShell.Create();
+            using var ps = PowerShell.Create();
             if (ps == null)
             {
                 return null;
@@ -505,7 +509,7 @@ namespace Jalrovik.Driver.DeviceSettingsApp.Helpers
             // Only literal IP addresses are pinged; host names return false.
             if (!System.Net.IPAddress.TryParse(ipAddress, out var ipParsed))
                 return false;
-            var pingSender = new Ping();
+            using var pingSender = new Ping();
             // Send uses the default timeout and blocks until it either replies or times out.
             var reply = pingSender.Send(ipParsed);
             if (reply != null && reply.Status == IPStatus.Success)
