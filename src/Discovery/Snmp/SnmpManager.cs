@@ -391,7 +391,7 @@ namespace Jalrovik.Driver.DeviceSettingsApp.Discovery.Snmp
         /// v3 Get to one host over raw sockets. A discovery request gets the agent's engine values,
         /// then an authenticated Get goes out on a second socket. If anything in the main path
         /// throws outside the inner receive handler, the catch below rebuilds the packet and sends
-        /// the Get again.
+        /// the Get again, when discovery gave an engine ID.
         /// </summary>
         public void GetRequestV3_v2(string ip_address, string readonlyUsername, string readonlyPassword, AuthenticationDigests authenticationDigest, PrivacyProtocols privacyProtocol, List<OID> oidList, Action<Dictionary<string, string>> delegateMethod)
         {
