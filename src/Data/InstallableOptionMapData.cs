@@ -249,7 +249,7 @@ namespace Jalrovik.Driver.DeviceSettingsApp.Data
             get { return new List<string> { "JS-7110" }; }
         }
 
-        private static List<string> _MuliTrayFinisher
+        private static List<string> _MultiTrayFinisher
         {
             get { return new List<string> { "DF-650" }; }
         }
