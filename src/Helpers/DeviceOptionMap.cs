@@ -311,13 +311,13 @@ namespace Jalrovik.Driver.DeviceSettingsApp.Helpers
         {
             
             // A stored value that is not a number reads as 0, no punch.
-            int.TryParse(Convert.ToString(Utility.LoadSpecificValue("PunchCount")), out int saddlestitchingMemory);
+            int.TryParse(Convert.ToString(Utility.LoadSpecificValue("PunchCount")), out int punchCount);
             string result = "";
             try
             {
                 // Casting an int to an enum never fails, so a number that names no member gives
                 // an empty string here.
-                DeviceOptionsData.PunchOptions punch = (DeviceOptionsData.PunchOptions)saddlestitchingMemory;
+                DeviceOptionsData.PunchOptions punch = (DeviceOptionsData.PunchOptions)punchCount;
                 if (!Enum.IsDefined(punch))
                 {
                     return "";

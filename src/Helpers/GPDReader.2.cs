@@ -53,9 +53,9 @@ namespace Jalrovik.Driver.DeviceSettingsApp.Helpers
             if (assembly == null)
                 return null;
 
-            using (var stramOut = assembly.GetManifestResourceStream("Jalrovik.Driver.DeviceSettingsApp.Data.UPDgpd.xml"))
+            using (var stream = assembly.GetManifestResourceStream("Jalrovik.Driver.DeviceSettingsApp.Data.UPDgpd.xml"))
             {
-                if (stramOut == null)
+                if (stream == null)
                     return null;
 
                 var settings = new XmlReaderSettings();
@@ -65,7 +65,7 @@ namespace Jalrovik.Driver.DeviceSettingsApp.Helpers
                 settings.IgnoreProcessingInstructions = true;
                 settings.IgnoreWhitespace = true;
                 
-                using (var reader = XmlReader.Create(stramOut, settings))
+                using (var reader = XmlReader.Create(stream, settings))
                 {
                     if (reader == null)
                         return null;

@@ -90,8 +90,7 @@ namespace Jalrovik.Driver.DeviceSettingsApp.Helpers
                                 ms.Position = 0;
                                 // The writer uses UTF-8, which the JSON serializer reads from the
                                 // rewound stream.
-                                var data = serializer.ReadObject(ms) as GpdData;
-                                return data;
+                                return serializer.ReadObject(ms) as GpdData;
                             }
                         }
                     }

@@ -198,8 +198,7 @@ namespace Jalrovik.Driver.DeviceSettingsApp.Helpers
             // a status and nothing is closed.
             if (result == 0)
             {
-                var errorid = Marshal.GetLastWin32Error();
-                return errorid;
+                return Marshal.GetLastWin32Error();
             }
 
             var portData = new PortData
@@ -317,8 +316,7 @@ namespace Jalrovik.Driver.DeviceSettingsApp.Helpers
                     managementObject["SNMPDevIndex"] = 1;
                     // UpdateOrCreate overwrites an existing port with the same name rather than
                     // failing.
-                    var management = new PutOptions { Type = PutType.UpdateOrCreate };
-                    managementObject.Put(management);
+                    managementObject.Put(new PutOptions { Type = PutType.UpdateOrCreate });
                 }
             }
             catch (Exception)
