@@ -34,7 +34,7 @@ namespace Jalrovik.Driver.DeviceSettingsApp.Discovery
         /// </summary>
         /// <param name="ipAddress">IP address</param>
         /// <returns>The first IPv4 address resolved for the IP address, or an empty string.</returns>
-        public static string ConverttoIPv4Address(string ipAddress)
+        public static string ConvertToIPv4Address(string ipAddress)
         {
             if (String.IsNullOrEmpty(ipAddress))
             {
@@ -85,15 +85,15 @@ namespace Jalrovik.Driver.DeviceSettingsApp.Discovery
             return parsedIP.ToString();
         }
 
-        public static bool IsIPv6(string IpAdress)
+        public static bool IsIPv6(string ipAddress)
         {
-            if (String.IsNullOrEmpty(IpAdress))
+            if (String.IsNullOrEmpty(ipAddress))
             {
                 return false;
             }
 
             IPAddress parsedIP;
-            if (!IPAddress.TryParse(IpAdress, out parsedIP))
+            if (!IPAddress.TryParse(ipAddress, out parsedIP))
             {
                 return false;
             }

@@ -53,7 +53,7 @@ namespace Jalrovik.Driver.DeviceSettingsApp.Discovery.Snmp
 
             // Port 161, 2000 ms timeout, 1 retry. IPAddress.Parse runs outside the try, so a
             // malformed address throws to the caller.
-            UdpTarget target = new(IPAddress.Parse(ip_address), 161, 2000, 1);
+            UdpTarget target = new(IPAddress.Parse(ip_address), 161, ReceiveTimeOut, 1);
             Pdu pdu = new(PduType.Get);
             // An empty OID list sends nothing and never invokes the callback.
             if (oidList.Count < 1)
@@ -651,27 +651,27 @@ namespace Jalrovik.Driver.DeviceSettingsApp.Discovery.Snmp
                                     }
                                     else
                                     {
-                                        Dictionary<string, string> response_dict = new();
-                                        response_dict.Add(OID.OID_IPAddress.Identifier, ipaddr.ToString());
+                                        Dictionary<string, string> responseDict = new();
+                                        responseDict.Add(OID.OID_IPAddress.Identifier, ipaddr.ToString());
                                         foreach (OID oid in oidList)
                                         {
                                             vb = reply_packet.Pdu.VbList.FirstOrDefault(o => o.Oid.Equals(oid.Identifier));
                                             if (vb == null)
                                             {
-                                                response_dict.Add(oid.Identifier, null);
+                                                responseDict.Add(oid.Identifier, null);
                                             }
                                             else
                                             {
-                                                if (!response_dict.ContainsKey(oid.Identifier))
+                                                if (!responseDict.ContainsKey(oid.Identifier))
                                                 {
-                                                    response_dict.Add(oid.Identifier, vb.Value.ToString());
+                                                    responseDict.Add(oid.Identifier, vb.Value.ToString());
                                                 }
                                             }
                                         }
 
                                         Application.Current.Dispatcher.Invoke(() =>
                                         {
-                                            delegateMethod.Invoke(response_dict);
+                                            delegateMethod.Invoke(responseDict);
                                         });
                                     }
                                 }

@@ -324,7 +324,7 @@ namespace Jalrovik.Driver.DeviceSettingsApp.Features.ViewModel.DeviceDiscoveryTa
             string ipAddress = (address ?? "").Trim();
             if (!KactConnect.IsValidIpAddress(ipAddress))
             {
-                ipAddress = DiscoveryUtility.ConverttoIPv4Address(ipAddress);
+                ipAddress = DiscoveryUtility.ConvertToIPv4Address(ipAddress);
             }
             if (string.IsNullOrEmpty(ipAddress))
                 return null;
