@@ -126,7 +126,7 @@ namespace Jalrovik.Driver.DeviceSettingsApp.Features.Model
       // This copies each member one by one. A member added to Device but not listed here keeps its
       // default value in the copy. Strings and enums are immutable, so sharing them with the
       // source is harmless.
-      Device cloned = new Device
+      return new Device
       {
         Key = Key,
         ModelName = ModelName,
@@ -150,8 +150,6 @@ namespace Jalrovik.Driver.DeviceSettingsApp.Features.Model
         AuthenticationDigest = AuthenticationDigest,
         PrivacyProtocol = PrivacyProtocol
       };
-
-      return cloned;
     }
   }
 }

@@ -145,7 +145,6 @@ namespace Jalrovik.Driver.DeviceSettingsApp.Features.View.DeviceDiscoveryTab
         private void Window_KeyDown(object sender, KeyEventArgs e)
         {
             var key = (e.SystemKey == Key.None) ? e.Key : e.SystemKey;
-            var lang = HelpProvider.lang;
 
             if (key == Key.F1)
             {

@@ -84,7 +84,7 @@ namespace Jalrovik.Driver.DeviceSettingsApp.Features.View.DeviceStatusTab
                         if (GlobalSettings.IsOEM && ((GlobalSettings.OEMResID == 3) || (GlobalSettings.OEMResID == 7) ||
                                                      (GlobalSettings.OEMResID == 8) || (GlobalSettings.IsColorType3D)))
                         {
-                            this.nSelect3DColor = (ushort)0;
+                            this.nSelect3DColor = 0;
                         }
 
                         if (GlobalSettings.Select3DColor != 0)
@@ -151,8 +151,7 @@ namespace Jalrovik.Driver.DeviceSettingsApp.Features.View.DeviceStatusTab
                                 // ImageSourceConverter decodes a byte array as an encoded image
                                 // file, so the library has to return a complete image format, not
                                 // raw pixels.
-                                BitmapSource newSource = (BitmapSource)new ImageSourceConverter().ConvertFrom((object)pData);
-                                this.deviceBitmapImage.Source = newSource;
+                                this.deviceBitmapImage.Source = (BitmapSource)new ImageSourceConverter().ConvertFrom(pData);
                             }
                         }
                     }
@@ -297,16 +296,16 @@ namespace Jalrovik.Driver.DeviceSettingsApp.Features.View.DeviceStatusTab
                     if (((this.iVendor == 2 && this.iGroup == 79) || (this.iVendor == 2 && this.iGroup == 80)))
                     {
                         this.dwDeviceInstalled |= 0x20000;     //* Mailbox - Post processing (131072) */
-                        this.dwDeviceInstalled |= (uint)0x800000;    //Sixth Output Tray (8388608)
+                        this.dwDeviceInstalled |= 0x800000;    //Sixth Output Tray (8388608)
                     }
                     else
                     {
-                        this.dwDeviceInstalled |= (uint)0x800000;    //Sixth Output Tray (8388608)
+                        this.dwDeviceInstalled |= 0x800000;    //Sixth Output Tray (8388608)
                     }
                 }
                 if (installedOptionsList[i].OptionName.Contains("Mailbox finisher"))
                 {
-                    this.dwDeviceInstalled |= (uint)0x8000;    //Exit tray (32768)
+                    this.dwDeviceInstalled |= 0x8000;    //Exit tray (32768)
                 }
                 if (installedOptionsList[i].OptionName.Contains("Side feeder"))
                 {
@@ -328,7 +327,7 @@ namespace Jalrovik.Driver.DeviceSettingsApp.Features.View.DeviceStatusTab
                     }
                     else
                     {
-                        this.dwDeviceInstalled |= (uint)0x1000000;    //Inner Finisher (16777216)
+                        this.dwDeviceInstalled |= 0x1000000;    //Inner Finisher (16777216)
                     }
                 }
                 if (installedOptionsList[i].OptionName.Contains("Multi finisher"))
@@ -353,7 +352,7 @@ namespace Jalrovik.Driver.DeviceSettingsApp.Features.View.DeviceStatusTab
                 }
                 if (installedOptionsList[i].OptionName.Contains("Multipurpose feeder"))
                 {
-                    this.dwDeviceInstalled |= (uint)0x800000;    //Multipurpose feeder (8388608)
+                    this.dwDeviceInstalled |= 0x800000;    //Multipurpose feeder (8388608)
                     // 0x200000 is also set by OUTPUT_PATH, DOCUMENT_FINISHER, "Booklet stitcher",
                     // "Folding unit" and "Multi finisher". If one of those is processed after this
                     // option, it sets the bit again.

@@ -168,7 +168,6 @@ namespace Jalrovik.Driver.DeviceSettingsApp.Features.View.DeviceStatusTab
             // With Alt held, or for F10, WPF reports the key in SystemKey and sets Key to
             // Key.System.
             var key = (e.SystemKey == Key.None) ? e.Key : e.SystemKey;
-            var lang = HelpProvider.lang;
 
             if (key == Key.F1)
             {

@@ -55,7 +55,6 @@ namespace Jalrovik.Driver.DeviceSettingsApp.Features.View.DeviceStatusTab
             // SystemKey is checked first because keys pressed with Alt arrive there with Key set
             // to System.
             Key key = (e.SystemKey == Key.None ? e.Key : e.SystemKey);
-            string lang = HelpProvider.lang;
             if ((key == Key.F1) && (System.Windows.Input.Keyboard.FocusedElement != null))
             {
                 HelpProvider.DisplayHTML(HelpHTML.IDH_SettingPunchOptions);

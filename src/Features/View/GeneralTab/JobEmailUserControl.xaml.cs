@@ -48,7 +48,6 @@ namespace Jalrovik.Driver.DeviceSettingsApp.Features.View.GeneralTab
             // With Alt held, the key arrives in SystemKey and Key is System, so SystemKey is used
             // whenever it is set.
             var key = (e.SystemKey == Key.None) ? e.Key : e.SystemKey;
-            var lang = HelpProvider.lang;
             if (key == Key.F1 && Keyboard.FocusedElement != null)
             {
                 HelpProvider.DisplayHTML(Helpers.HelpHTML.IDH_JobEmailNotification);

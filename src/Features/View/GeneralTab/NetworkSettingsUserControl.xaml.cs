@@ -50,7 +50,6 @@ namespace Jalrovik.Driver.DeviceSettingsApp.Features.View.GeneralTab
         {
             // Alt combinations report the key in SystemKey rather than Key.
             var key = (e.SystemKey == Key.None) ? e.Key : e.SystemKey;
-            var lang = HelpProvider.lang;
             if (key == Key.F1 && Keyboard.FocusedElement != null)
             {
                 HelpProvider.DisplayHTML(Helpers.HelpHTML.IDH_SnmpSettings);

@@ -40,7 +40,6 @@ namespace Jalrovik.Driver.DeviceSettingsApp.Features.View.LockSettingsTab
             // With Alt held, WPF reports the key in SystemKey and sets Key to System, so SystemKey
             // is checked first.
             var key = e.SystemKey == Key.None ? e.Key : e.SystemKey;
-            string lang = HelpProvider.lang;
             // F1 opens help only when some element has keyboard focus; marking the event handled
             // stops parent handlers from also reacting.
             if (key == Key.F1 && System.Windows.Input.Keyboard.FocusedElement != null)

@@ -62,7 +62,7 @@ namespace Jalrovik.Driver.DeviceSettingsApp.Features.ViewModel.DeviceStatusTab
         private bool _IsBusyAutoConfiguring;
         protected const string IsBusyAutoConfiguringProperty = "IsBusyAutoConfiguring";
         protected const string ModelNameProperty = "ModelName";
-        protected string MemoryListPropertyType = "MemoryList";
+        protected string MemoryListProperty = "MemoryList";
         private List<GpdConstraintCombination> _CassetteConstraints;
         protected const string CassetteConstraintsProperty = "CassetteConstraints";
         #endregion
@@ -208,7 +208,7 @@ namespace Jalrovik.Driver.DeviceSettingsApp.Features.ViewModel.DeviceStatusTab
                 }
 
                 _MemoryList = value;
-                RaisePropertyChanged(MemoryListPropertyType);
+                RaisePropertyChanged(MemoryListProperty);
             }
         }
 
@@ -419,16 +419,14 @@ namespace Jalrovik.Driver.DeviceSettingsApp.Features.ViewModel.DeviceStatusTab
             {
                 LoadPrinterProperties(LoadType.Options);
                 strModelName = (string)GetPropertyValue(Enum.GetName(typeof(PrinterPropertyFeature), PrinterPropertyFeature.ModelName));
-                string gpdOutputType;
                 if (!GlobalSettings.IsOEM)
                 {
-                    gpdOutputType = "Jalrovik " + strModelName + " v4 KX (" + GlobalSettings.OutputType + ")";
+                    strModelName = "Jalrovik " + strModelName + " v4 KX (" + GlobalSettings.OutputType + ")";
                 }
                 else
                 {
-                    gpdOutputType = strModelName + " v4 KX (" + GlobalSettings.OutputType + ")";
+                    strModelName = strModelName + " v4 KX (" + GlobalSettings.OutputType + ")";
                 }
-                strModelName = gpdOutputType;
             }
             var gpdData = new GpdReader(strModelName).GetGpdData();
             bool isNoOptionsInstalled = false;
@@ -444,8 +442,7 @@ namespace Jalrovik.Driver.DeviceSettingsApp.Features.ViewModel.DeviceStatusTab
             // DeviceOptions keeps its previous list, or starts empty on the first load.
             if (strDeviceOptions != null)
             {
-                string[] strDeviceOptionsList = strDeviceOptions.Split(',');
-                DeviceOptions = new List<string>(strDeviceOptionsList);
+                DeviceOptions = new List<string>(strDeviceOptions.Split(','));
             }
             else if (DeviceOptions == null)
             {
@@ -468,8 +465,7 @@ namespace Jalrovik.Driver.DeviceSettingsApp.Features.ViewModel.DeviceStatusTab
                 {
                     if (DeviceOptions.Contains(gpdPrinterProp.Property))
                     {
-                        DeviceOptionsData.PunchOptions punchOption = (DeviceOptionsData.PunchOptions)Enum.Parse(typeof(DeviceOptionsData.PunchOptions), gpdPrinterProp.Property, true);
-                        PunchCount = punchOption;
+                        PunchCount = (DeviceOptionsData.PunchOptions)Enum.Parse(typeof(DeviceOptionsData.PunchOptions), gpdPrinterProp.Property, true);
                     }
 
                     continue;
@@ -591,8 +587,7 @@ namespace Jalrovik.Driver.DeviceSettingsApp.Features.ViewModel.DeviceStatusTab
             }
             foreach (var gpdPrinterProp in gpdData.DeviceConstraintCombinations)
             {
-                var itemString = DeviceOptionsData.DeviceOptionValuesMap.ContainsKey(gpdPrinterProp.Feature);
-                if (itemString)
+                if (DeviceOptionsData.DeviceOptionValuesMap.ContainsKey(gpdPrinterProp.Feature))
                 {
                     CassetteConstraints.Add(gpdPrinterProp);
                 }
@@ -928,7 +923,7 @@ namespace Jalrovik.Driver.DeviceSettingsApp.Features.ViewModel.DeviceStatusTab
             }
 
             string strPunchName1 = Enum.GetName(typeof(DeviceOptionsData.PunchOptions), PunchCount);
-            if ((int)PunchCount != 0)
+            if (PunchCount != DeviceOptionsData.PunchOptions.PunchNone)
             {
                 strDeviceOptionsList.Add(strPunchName1);
             }
@@ -1029,14 +1024,14 @@ namespace Jalrovik.Driver.DeviceSettingsApp.Features.ViewModel.DeviceStatusTab
         /// </summary>
         private void AddNewAvailableOption(bool isOptional, bool isInstalled, bool isEnabled, string propertyName, List<string> constraints, bool isConstrained)
         {
-            SolidColorBrush blackColor = new SolidColorBrush();
-            blackColor.Color = Colors.Black;
+            SolidColorBrush optionColor = new SolidColorBrush();
+            optionColor.Color = Colors.Black;
             if ((GlobalSettings.VendorID != 3) || (GlobalSettings.ExtGroupID != 56))
             {
                 if ((propertyName.Equals("4000SheetFinisher")) || (propertyName.Equals("4000SheetFinisherDF7150")) || (propertyName.Equals("4000SheetFinisherDF7130")) || (propertyName.Equals("3000SheetFinisher"))
                || (propertyName.Equals("1000SheetFinisher")) || (propertyName.Equals("500SheetFinisher")) || (propertyName.Equals("InnerFinisher")))
                 {
-                    blackColor.Color = Colors.Blue;
+                    optionColor.Color = Colors.Blue;
                 }
             }
 
@@ -1064,14 +1059,14 @@ namespace Jalrovik.Driver.DeviceSettingsApp.Features.ViewModel.DeviceStatusTab
                 {
                     if (constraint.Contains(','))
                     {
-                        var index = new List<string>(constraint.Split(','));
-                        if (index == null)
+                        var subConstraints = new List<string>(constraint.Split(','));
+                        if (subConstraints == null)
                         {
                             return;
                         }
                         // Inside a comma group every entry must contain a dot, or indexing the
                         // second part throws. A single entry without a dot is skipped instead.
-                        foreach (string subConstraint in index)
+                        foreach (string subConstraint in subConstraints)
                         {
                             string[] subconstdevice = subConstraint.Split('.');
                             if (subconstdevice[1] == "True")
@@ -1105,7 +1100,7 @@ namespace Jalrovik.Driver.DeviceSettingsApp.Features.ViewModel.DeviceStatusTab
             // With no list, the row is dropped without notice.
             if (AvailableOptions != null)
             {
-                AvailableOptions.Add(new DeviceOptions(isOptional, isInstalled, isEnabled, propertyName, constraintsTrue, constraintsFalse, null, blackColor, isConstrained));
+                AvailableOptions.Add(new DeviceOptions(isOptional, isInstalled, isEnabled, propertyName, constraintsTrue, constraintsFalse, null, optionColor, isConstrained));
             }
         }
 
@@ -1720,8 +1715,7 @@ namespace Jalrovik.Driver.DeviceSettingsApp.Features.ViewModel.DeviceStatusTab
             var strOptions = Convert.ToString(GetPropertyValue(OptionsProperty));
             if (!string.IsNullOrWhiteSpace(strOptions))
             {
-                string[] optionList = strOptions.Split(',');
-                Options = new List<string>(optionList);
+                Options = new List<string>(strOptions.Split(','));
             }
             else
             {
@@ -1734,8 +1728,7 @@ namespace Jalrovik.Driver.DeviceSettingsApp.Features.ViewModel.DeviceStatusTab
             // count check below sees no options.
             if (!string.IsNullOrWhiteSpace(strDeviceOptions))
             {
-                string[] strDeviceOptionList = strDeviceOptions.Split(',');
-                DeviceOptions = new List<string>(strDeviceOptionList);
+                DeviceOptions = new List<string>(strDeviceOptions.Split(','));
             }
             else
             {
@@ -1846,8 +1839,7 @@ namespace Jalrovik.Driver.DeviceSettingsApp.Features.ViewModel.DeviceStatusTab
             // ExternalStorage is a comma list. HDD, SDCard, SSD and RAMDisk map to HardDisk,
             // PrinterSDCard, PrinterSSD and RAMDisk, and other values are ignored. IsRamEnabled is
             // reset first so it reflects only this read.
-            var extStorageRawValues = Convert.ToString(GetPropertyValue("ExternalStorage"));
-            var extStorageValues = extStorageRawValues.Split(',');
+            var extStorageValues = Convert.ToString(GetPropertyValue("ExternalStorage")).Split(',');
             IsRamEnabled = false;
             foreach (var value in extStorageValues)
             {
