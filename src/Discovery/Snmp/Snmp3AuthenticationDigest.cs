@@ -1,5 +1,5 @@
 using System.Collections.Generic;
-using type = SnmpSharpNet.AuthenticationDigests;
+using SnmpSharpNet;
 
 namespace Jalrovik.Driver.DeviceSettingsApp.Discovery.Snmp
 {
@@ -9,8 +9,8 @@ namespace Jalrovik.Driver.DeviceSettingsApp.Discovery.Snmp
         /// Static fields are created in declaration order, so the list holds MD5 and then SHA1 once
         /// the class is initialized.
         /// </summary>
-        public static readonly Snmp3AuthenticationDigest MD5 = new Snmp3AuthenticationDigest(type.MD5, "MD5");
-        public static readonly Snmp3AuthenticationDigest SHA1 = new Snmp3AuthenticationDigest(type.SHA1, "SHA1");
+        public static readonly Snmp3AuthenticationDigest MD5 = new Snmp3AuthenticationDigest(AuthenticationDigests.MD5, "MD5");
+        public static readonly Snmp3AuthenticationDigest SHA1 = new Snmp3AuthenticationDigest(AuthenticationDigests.SHA1, "SHA1");
 
         private Snmp3AuthenticationDigest(SnmpSharpNet.AuthenticationDigests value, string name)
         {

@@ -1,4 +1,4 @@
-using type = SnmpSharpNet.PrivacyProtocols;
+using SnmpSharpNet;
 using System.Collections.Generic;
 
 namespace Jalrovik.Driver.DeviceSettingsApp.Discovery.Snmp
@@ -9,8 +9,8 @@ namespace Jalrovik.Driver.DeviceSettingsApp.Discovery.Snmp
         /// Static fields are created in declaration order, so the list holds DES and then AES128,
         /// whose display name is "AES".
         /// </summary>
-        public static readonly Snmp3PrivacyProtocol DES = new Snmp3PrivacyProtocol(type.DES, "DES");
-        public static readonly Snmp3PrivacyProtocol AES128 = new Snmp3PrivacyProtocol(type.AES128, "AES");
+        public static readonly Snmp3PrivacyProtocol DES = new Snmp3PrivacyProtocol(PrivacyProtocols.DES, "DES");
+        public static readonly Snmp3PrivacyProtocol AES128 = new Snmp3PrivacyProtocol(PrivacyProtocols.AES128, "AES");
 
         private Snmp3PrivacyProtocol(SnmpSharpNet.PrivacyProtocols value, string name)
         {
